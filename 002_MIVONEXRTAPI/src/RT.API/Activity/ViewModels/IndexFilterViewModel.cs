@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MIVONEX.Common.DTO;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace MIVONEX.RT.API.Activity.ViewModels
+{
+    #region "IndexFilterViewModel"
+
+    internal class IndexFilterViewModel : ViewModelBase
+    {
+        private DtoIndexFilter _indexFilter;
+        private DtoMIVONEXDataType _indexDataType;
+
+        public IndexFilterViewModel(DtoIndexFilter indexFilter, DtoMIVONEXDataType indexDataType)
+        {
+            this._indexFilter = indexFilter;
+            this._indexDataType = indexDataType;
+        }
+
+        #region "Properties"
+
+        public DtoIndexFilter IndexFilter { get { return _indexFilter; } }
+        public string IndexField { get { return _indexFilter.Field; } }
+
+        public SearchOperator IndexOperator
+        {
+            get { return _indexFilter.Operator; }
+            set
+            {
+                if (_indexFilter.Operator != value)
+                {
+                    _indexFilter.Operator = value;
+                    OnPropertyChanged(() => this.IndexOperator);
+                }
+            }
+        }
+
+        public object IndexValue
+        {
+            get { return _indexFilter.Value; }
+            set 
+            {   
+                if (_indexFilter.Value != value)
+                {
+                    _indexFilter.Value = value;
+                    OnPropertyChanged(() => IndexValue);
+                }
+            }
+        }
+
+        public DtoMIVONEXDataType IndexDataType { get { return _indexDataType; } }
+
+        [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "This is a bound VM property")]
+        public IEnumerable<SearchOperator> IndexSearchOperators
+        {
+            get { return getSearchOperators(); }
+        }
+
+        private IEnumerable<SearchOperator> getSearchOperators()
+        {
+            List<SearchOperator> tmpList = new List<SearchOperator>();
+
+            switch (this.IndexDataType)
+            {
+                case DtoMIVONEXDataType.Password:
+                    tmpList.Add(SearchOperator.IsNull);
+                    tmpList.Add(SearchOperator.IsNotNull);
+                    break;
+                case DtoMIVONEXDataType.Text:
+                    tmpList.Add(SearchOperator.Contains);
+                    tmpList.Add(SearchOperator.StartsWith);
+                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.IsNull);
+                    tmpList.Add(SearchOperator.IsNotNull);
+                    tmpList.Add(SearchOperator.NotContains);
+                    break;
+                case DtoMIVONEXDataType.Integer:
+                case DtoMIVONEXDataType.Float:
+                case DtoMIVONEXDataType.Currency:
+                case DtoMIVONEXDataType.Date:
+                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.Memo:
+                    tmpList.Add(SearchOperator.LessThan);
+                    tmpList.Add(SearchOperator.LessThanOrEqual);
+                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.NotEquals);
+                    tmpList.Add(SearchOperator.GreaterThan);
+                    tmpList.Add(SearchOperator.GreaterThanOrEqual);
+                    break;
+                case DtoMIVONEXDataType.Boolean:
+                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.NotEquals);
+                    break;
+            }
+
+            return tmpList;
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

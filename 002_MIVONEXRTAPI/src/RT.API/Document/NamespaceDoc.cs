@@ -1,0 +1,6 @@
+namespace MIVONEX.RT.API.Document
+{
+  class NamespaceDoc
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace MIVONEX.Common.Interfaces.MIVONEXSystem
+{
+    public interface ISTGLoggerBase
+    {
+        IPlatformLogger Logger { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MIVONEX.Common.Interfaces.Runtime {
+    public interface ISignTool {
+        bool VerifySignature(string data, string signature);
+        string Sign(string input);
+
+        string GetAlgorithm();
+    }
+}

@@ -1,0 +1,12 @@
+using MIVONEX.Common.DTO.Settings;
+
+namespace MIVONEX.Common.Interfaces.Runtime
+{
+    public interface ISystemSettingsStorage
+    {
+
+        DtoSystemSetting Store(DtoSystemSetting sysSetting);
+
+        DtoSystemSetting LoadSetting(string key);
+    }
+}

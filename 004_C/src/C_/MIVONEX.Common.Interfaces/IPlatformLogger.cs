@@ -1,0 +1,34 @@
+using System;
+
+namespace MIVONEX.Common.Interfaces
+{
+    public interface IPlatformLogger
+    {
+        void Debug(object message);
+        void Debug(object message, Exception exception);
+        void DebugFormat(string format, params object[] args);
+
+        void Error(object message);
+        void Error(object message, Exception exception);
+        void ErrorFormat(string format, params object[] args);
+
+
+        void Fatal(object message);
+        void Fatal(object message, Exception exception);
+        void FatalFormat(string format, params object[] args);
+
+        void Info(object message);
+        void Info(object message, Exception exception);
+        void InfoFormat(string format, params object[] args);
+
+        void Warn(object message);
+        void Warn(object message, Exception exception);
+        void WarnFormat(string format, params object[] args);
+
+        bool IsDebugEnabled { get; }
+        bool IsErrorEnabled { get; }
+        bool IsFatalEnabled { get; }
+        bool IsInfoEnabled { get; }
+        bool IsWarnEnabled { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace MIVONEX.Common.Interfaces.Document.Modification
+{
+    public enum ModificationType
+    {
+        PropertyCreated,
+        PropertyChanged,
+        PropertyRemoved,
+        ItemAdded,
+        ItemDeleted,
+        ItemMoved
+    }
+}

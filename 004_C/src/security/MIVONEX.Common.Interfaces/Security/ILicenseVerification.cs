@@ -1,0 +1,7 @@
+namespace MIVONEX.Common.Interfaces.Security
+{
+    public interface ILicenseVerification
+    {
+        bool VerifyToken(string token);
+    }
+}

@@ -1,0 +1,7 @@
+namespace MIVONEX.Common.Interfaces.Security
+{
+    public interface ILicenseVerifier
+    {
+        bool VerifySignature(string token, byte[] publicKey);
+    }
+}

@@ -1,0 +1,9 @@
+namespace MIVONEX.Common.DTO.Settings
+{
+	public class DtoEnvironmentSetting
+	{
+		public DtoEnvironmentSetting()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace MIVONEX.Common.DTO.Enumerations
+{
+    public enum DtoPauseResumeActionType
+    {
+        Pause,
+        Resume
+    }
+}

@@ -1,0 +1,8 @@
+namespace MIVONEX.Common.DTO.EventDriven
+{
+    public enum DtoNotificationStatus
+    {
+        Ready,
+        Locked,
+    }
+}

@@ -1,0 +1,10 @@
+namespace MIVONEX.Common.DTO.Database
+{
+    public enum DatabaseStatus
+    {
+        Ok,
+        NoUserAccess,
+        NotReachable,
+        ModelMismatch
+    }
+}

@@ -1,0 +1,9 @@
+namespace MIVONEX.Common.DTO
+{
+    public class DtoDocumentTypeAssignment
+    {
+        public bool IsProcessOnly { get; set; }
+
+        public DtoDocumentTypeDefinition DocumentTypeDefinition { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MIVONEX.Common.DTO.Enumerations
+{
+    public enum DtoClaimScope
+    {
+        Domain,
+        LocalMachine
+    }
+}

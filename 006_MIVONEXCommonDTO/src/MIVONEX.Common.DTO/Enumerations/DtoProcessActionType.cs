@@ -1,0 +1,9 @@
+namespace MIVONEX.Common.DTO.Enumerations
+{
+    public enum DtoProcessActionType
+    {
+        Publish,
+        VariablesUpdate,
+        ProcessUpdate,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MIVONEX.Common.DTO.Interfaces
+{
+    public interface IDtoConvertable<D, E>
+    {
+         D ConvertToDTO();
+         E UpdateFromDTO(D dtoObject);
+
+    }
+}

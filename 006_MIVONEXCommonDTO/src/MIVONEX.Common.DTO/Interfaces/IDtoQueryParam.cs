@@ -1,0 +1,10 @@
+using System;
+
+namespace MIVONEX.Common.DTO.Interfaces
+{
+    interface IDtoQueryParam
+    {
+
+        String ToQuery();
+    }
+}

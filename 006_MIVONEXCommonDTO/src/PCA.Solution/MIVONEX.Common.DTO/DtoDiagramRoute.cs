@@ -1,0 +1,9 @@
+namespace MIVONEX.Common.DTO
+{
+    public class DtoDiagramRoute
+    {
+        public string From { get; set; }
+
+        public string To { get; set; }
+    }
+}

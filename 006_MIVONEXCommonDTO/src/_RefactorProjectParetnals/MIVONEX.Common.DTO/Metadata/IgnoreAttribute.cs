@@ -1,0 +1,13 @@
+using System;
+
+namespace MIVONEX.Common.DTO.Metadata
+{
+    [AttributeUsageAttribute(AttributeTargets.Property, Inherited = true, AllowMultiple = false)]
+    public sealed class IgnoreAttribute : Attribute
+    {
+        public IgnoreAttribute()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Activities.Presentation.Metadata;
+using Torlatix.Vantage.Connectors.UiPath.Activities;
+using Torlatix.Vantage.Connectors.UiPath.Activities.Designer.UI;
+
+namespace Torlatix.Vantage.Connectors.UiPath.Activities.Designer
+{
+    public sealed class GetWorkItemStageActivityMetadata : IRegisterMetadata
+    {
+        public void Register()
+        {
+            RegisterAll();
+        }
+
+        public static void RegisterAll()
+        {
+            var builder = new AttributeTableBuilder();
+
+            VantageMessagingServiceDesigner.RegisterMetadata(builder);
+
+            MetadataStore.AddAttributeTable(builder.CreateTable());
+        }
+    }
+}
