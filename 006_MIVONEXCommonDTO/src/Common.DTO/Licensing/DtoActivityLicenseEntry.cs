@@ -2,7 +2,6 @@ namespace MIVONEX.Common.DTO.Licensing
 {
 	using System;
 	using Newtonsoft.Json;
-	using MIVONEX.Common.Interfaces;
 
 	/// <summary>
 	/// Container used to hold activity license token

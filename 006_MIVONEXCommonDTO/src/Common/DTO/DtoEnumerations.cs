@@ -179,6 +179,9 @@ namespace MIVONEX.Common.DTO
         msi,
         activityHelp,
         activityConfig,
+        ActivityFunctionality = zipPackage,
+        ActivityConfiguration = activityConfig,
+        ActivityDocumentation = activityHelp,
     }
 
     public enum DtoActivityConfigurationType
@@ -235,7 +238,12 @@ namespace MIVONEX.Common.DTO
         /// </summary>
         Agent,
         EventDrivenInitializer,
-        EventDrivenResponder
+        EventDrivenResponder,
+        ProcessTimer = TimeDriven,
+        UnattendedActivity = DocumentDriven,
+        SystemAgent = System,
+        EventDrivenManaged = EventDrivenInitializer,
+        EventDrivenUnattended = EventDrivenResponder
     }
 
     public enum DtoDesignerShapeType

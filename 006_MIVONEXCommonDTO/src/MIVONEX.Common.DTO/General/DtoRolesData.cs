@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using MIVONEX.Common.DTO.Security;
 
 namespace MIVONEX.Common.DTO
 {

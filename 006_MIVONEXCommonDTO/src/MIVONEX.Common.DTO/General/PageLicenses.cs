@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using MIVONEX.Common.DTO.Utils;
 
 namespace MIVONEX.Common.DTO
 {

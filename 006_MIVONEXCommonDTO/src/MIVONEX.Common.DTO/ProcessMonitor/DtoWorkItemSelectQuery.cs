@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using MIVONEX.Common.DTO.Designer;
 using MIVONEX.Common.DTO.Metadata;
-using MIVONEX.Common.DTO.Security;
 
 
 namespace MIVONEX.Common.DTO

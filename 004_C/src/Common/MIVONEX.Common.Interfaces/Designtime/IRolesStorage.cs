@@ -1,3 +1,4 @@
+using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Designer;
 using System;
 using System.Collections.Generic;

@@ -124,6 +124,11 @@ namespace MIVONEX.Common.Utilities.Activities
                 {
                     throw new ActivityInitializationException(ex.Message, ex);
                 }
+
+                if (activityInstance != null)
+                {
+                    CachedData.SetActivityImplementation(activityInstance.ActivityInstanceID, activityImplementation);
+                }
             }
 
             return activityImplementation;
