@@ -1,5 +1,4 @@
 using System;
-using MIVONEX.RT.API.Document.Utils;
 using Newtonsoft.Json;
 
 namespace MIVONEX.RT.API.Document

@@ -8,8 +8,6 @@ using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Configuration;
 using MIVONEX.Common.DTO.Document;
 using MIVONEX.Common.Utilities.Extensions;
-using MIVONEX.OEM.Extensions;
-using MIVONEX.RT.API.Extensions;
 using MIVONEX.RT.API.Interfaces;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using MIVONEX.RT.API.Interfaces;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using MIVONEX.OEM.Extensions;
 
 using MIVONEX.Common.DTO.Document;
 using MIVONEX.Common.Utilities.Extensions;

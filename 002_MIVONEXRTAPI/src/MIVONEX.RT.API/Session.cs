@@ -28,5 +28,29 @@ namespace MIVONEX.RT.API
 		{
 			return _authenticator.PingWindowsAuthServiceAsync();
 		}
+
+		/// <summary>
+		/// Logs in with the authenticator's credentials.
+		/// </summary>
+		/// <returns>The name of the user logged in.</returns>
+		public Task<string> LoginAsync()
+		{
+			return Task.Run(() =>
+			{
+				_authenticator.Authenticate();
+				return _authenticator.AuthenticationToken.Username;
+			});
+		}
+
+		/// <summary>
+		/// Drops the token of the login.
+		/// </summary>
+		/// <returns>The name of the user logged out.</returns>
+		public Task<string> LogoutAsync()
+		{
+			var userName = _authenticator.AuthenticationToken?.Username;
+			_authenticator.AuthenticationToken = null;
+			return Task.FromResult(userName);
+		}
 	}
 }

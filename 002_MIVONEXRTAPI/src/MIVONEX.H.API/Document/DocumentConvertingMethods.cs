@@ -1,6 +1,5 @@
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Document;
-using MIVONEX.RT.API.Macro;
 using System;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using System;
-using MIVONEX.RT.API.Macro;
 using MIVONEX.Common.DTO;
 
 namespace MIVONEX.RT.API.Document

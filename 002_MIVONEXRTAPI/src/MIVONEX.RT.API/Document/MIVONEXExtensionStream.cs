@@ -6,6 +6,7 @@ using System.IO;
 using MIVONEX.Common.Utilities.Settings;
 using System.Reflection;
 using MIVONEX.Common.DTO;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

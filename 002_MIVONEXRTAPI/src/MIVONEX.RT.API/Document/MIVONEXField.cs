@@ -3,6 +3,7 @@ using System.Linq;
 using MIVONEX.Common.DTO;
 using MIVONEX.RT.API.Document.Model;
 using System.Diagnostics.CodeAnalysis;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

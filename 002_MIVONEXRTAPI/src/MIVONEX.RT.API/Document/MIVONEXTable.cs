@@ -7,6 +7,7 @@ using MIVONEX.Common.DTO;
 using MIVONEX.RT.API.Interfaces.Document;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

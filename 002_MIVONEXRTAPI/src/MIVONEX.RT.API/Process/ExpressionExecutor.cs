@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using Microsoft.JScript;
-using MIVONEX.Common.Extensions;
 using MIVONEX.RT.API.Document;
 
 

@@ -1,5 +1,4 @@
 using System;
-using MIVONEX.Common.Utilities.JS;
 using Microsoft.JScript;
 
 namespace MIVONEX.RT.API.Process

@@ -3,6 +3,7 @@ namespace MIVONEX.RT.API.Document
     using System;
     using System.Linq;
     using MIVONEX.Common.DTO;
+    using MIVONEX.Common.Interfaces.Document.Modification;
 
     /// <summary>
     /// Represents the cell of <see cref="MIVONEXRow"/> in Document Table

@@ -7,6 +7,7 @@ namespace MIVONEX.RT.API.Document
     using System.Linq;
     using MIVONEX.Common.Utilities;
     using MIVONEX.RT.API.Document.Model;
+    using MIVONEX.Common.Interfaces.Document.Modification;
 
     /// <summary>
     /// Base class for all custom extensions within a document.

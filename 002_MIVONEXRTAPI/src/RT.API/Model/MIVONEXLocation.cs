@@ -4,6 +4,7 @@ namespace MIVONEX.RT.API.Document
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
     using MIVONEX.RT.API.Document.Model;
+    using MIVONEX.Common.Interfaces.Document.Modification;
 
     /// <summary>
     /// Base class for <see cref="MIVONEXField"/>´s and <see cref="MIVONEXCell"/>´s location and alternative

@@ -3,6 +3,7 @@ namespace MIVONEX.RT.API.Document
     using System;
     using System.Linq;
     using MIVONEX.RT.API.Document.Model;
+    using MIVONEX.Common.Interfaces.Document.Modification;
 
     /// <summary>
     /// Base class for page related <see cref="MIVONEXField"/> locations, as page level fields and all

@@ -69,7 +69,7 @@ namespace MIVONEX.RT.API.Document
         {
             bool isAlreadyExistingPage = pageToMove.OwnerDocument.AlreadyExistingPageIds.Remove(pageToMove.ID);
 
-            pageToMove.Delete(removeMedia: false);
+            pageToMove.Delete(deleteAttachedMedia: false);
             MIVONEXPage pageCopy = destinationDocument.InsertPageInternal(pageToMove, destinationPageIndex);
             if (isAlreadyExistingPage)
                 destinationDocument.AlreadyExistingPageIds.Add(pageToMove.ID);

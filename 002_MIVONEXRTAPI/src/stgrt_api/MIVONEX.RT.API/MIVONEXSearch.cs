@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using MIVONEX.Common.DTO;
-using MIVONEX.Common.Extensions;
 using MIVONEX.RT.API.Interfaces;
 using MIVONEX.RT.API.ServiceHttpClients;
 

@@ -3,17 +3,29 @@ using System.Xml.Serialization;
 
 namespace MIVONEX.Common.DTO
 {
+    /// <remarks>
+    /// The aliases stand before the member they name again: a [Flags] ToString() takes the last declared name.
+    /// </remarks>
     [Flags]
     public enum SearchOperator
     {
         Not = 0x01,
+        Equals = 0x02,
         Equal = 0x02,
+        NotEquals = Not | Equal,
+        GreaterThan = 0x04,
         Greater = 0x04,
+        GreaterThanOrEqual = Greater | Equal,
+        LessThan = 0x08,
         Less = 0x08,
+        LessThanOrEqual = Less | Equal,
         StartsWith = 0x10,
         EndsWith = 0x20,
         Contains = 0x40,
+        NotContains = Not | Contains,
         ListContains = 0x80,
+        IsNull = 0x100,
+        IsNotNull = Not | IsNull,
     }
 
     public enum Operator
@@ -27,6 +39,9 @@ namespace MIVONEX.Common.DTO
         Routed,
         DefaultRoute,
         Filtered,
+        ConditionalRouteChecked = Routed,
+        NoConditionalRouteMatched = DefaultRoute,
+        DestionationActivityNotMetFilterCondition = Filtered,
     }
 
 
@@ -114,11 +129,17 @@ namespace MIVONEX.Common.DTO
     }
 
 
+    /// <remarks>
+    /// All, Me and MeOrAny are aliases, placed so that ToString() (a binary search) still gives the first names.
+    /// </remarks>
     public enum ExternalUserRolesOptions
     {
-        None,
+        All = 0,
+        None = 0,
         AssignedToMe,
+        Me = AssignedToMe,
         AssignedToMeOrIsEmpty,
+        MeOrAny = AssignedToMeOrIsEmpty,
         ExternalUserMatches,
         ExternalUserMatchesOrIsEmpty,
         ExternalRoleMatches,
@@ -128,12 +149,22 @@ namespace MIVONEX.Common.DTO
     /// <summary>
     /// State of a Work Item
     /// </summary>
+    /// <remarks>
+    /// available, Available and Active are aliases of Ready, Failed of Error, ParallelProcessingWaiting of WaitingMerge,
+    /// placed so that ToString() (a binary search) still gives Ready, Error and WaitingMerge.
+    /// </remarks>
     public enum DtoWorkItemStatus
     {
+        available = 0,
+        /// <summary>
+        /// Work Item can be reserved and started (same state as <see cref="Ready"/>)
+        /// </summary>
+        Available = 0,
         /// <summary>
         /// Work Item can be reserved and started
         /// </summary>
-        Ready,
+        Ready = 0,
+        Active = 0,
         /// <summary>
         /// Work Item is running
         /// </summary>
@@ -146,6 +177,10 @@ namespace MIVONEX.Common.DTO
         /// Work Item had errors or was unreserved during the execution
         /// </summary>
         Error,
+        /// <summary>
+        /// Work Item failed (same state as <see cref="Error"/>)
+        /// </summary>
+        Failed = Error,
 
         /// <summary>
         /// Work Item was reserved by some Activity Host
@@ -158,9 +193,19 @@ namespace MIVONEX.Common.DTO
         Done,
 
         /// <summary>
+        /// Work Item waits at a merger for its parallel work items (same state as <see cref="WaitingMerge"/>)
+        /// </summary>
+        ParallelProcessingWaiting = 6,
+
+        /// <summary>
         /// Work Item finished its Activity execution and waits until all other parallel Activity executions are completed
         /// </summary>
-        WaitingMerge,
+        WaitingMerge = 6,
+
+        /// <summary>
+        /// Work Item was suspended because no route led to a next activity
+        /// </summary>
+        SuspendedNoConditionalRouteMatched = 7,
     };
 
     public enum DtoWorkItemValidity
@@ -194,18 +239,69 @@ namespace MIVONEX.Common.DTO
     /// <summary>
     /// MIVONEX data types
     /// </summary>
+    /// <remarks>
+    /// The callers name the values 0..8 in several schemes, declared here as aliases of the MIVONEX* names.
+    /// ToString() must still give the MIVONEX* name. Mono keeps the declaration order only while the values
+    /// rise (read unsigned, so MIVONEXUnknown = -1 comes last) and then binary-searches that list; each
+    /// MIVONEX* name stands where that search lands within its value. Check ToString() after any change here.
+    /// </remarks>
     public enum DtoMIVONEXDataType
     {
-        MIVONEXUnknown = -1,
+        String = 0,
+        Text = 0,
         MIVONEXString = 0,
+        MivonexString = 0,
+        StringType = 0,
+        Double = 1,
         MIVONEXDouble = 1,
+        Money = 1,
+        MivonexDouble = 1,
+        DoubleType = 1,
+        Float = 1,
+        Bool = 2,
+        Boolean = 2,
         MIVONEXBoolean = 2,
+        YNFlag = 2,
+        MivonexBoolean = 2,
+        BooleanType = 2,
+        Integer = 3,
+        CategizeModifier = 3,
+        MivonexInt32 = 3,
         MIVONEXInteger = 3,
+        MIVONEXInt = 3,
+        Int32Type = 3,
+        DateTime = 4,
+        MivonexDateTime = 4,
+        MIVONEXDate = 4,
+        DateTimeType = 4,
         MIVONEXDateTime = 4,
+        Decimal = 5,
+        CurrencyValue = 5,
         MIVONEXDecimal = 5,
+        MivonexDecimal = 5,
+        DecimalType = 5,
+        Currency = 5,
         MIVONEXLong = 6,
+        Long = 6,
+        LargeNumber = 6,
+        MivonexInt64 = 6,
+        Int64Type = 6,
+        Short = 7,
+        Percentage = 7,
         MIVONEXShort = 7,
-        MIVONEXChar = 8
+        MivonexInt16 = 7,
+        Int16Type = 7,
+        MIVONEXChar = 8,
+        Char = 8,
+        Character = 8,
+        MivonexChar = 8,
+        Label = 9,
+        MIVONEXObject = 10,
+        Date = 11,
+        Memo = 12,
+        Password = 13,
+        MIVONEXUnknown = -1,
+        NoneType = -1
     }
 
     /// <summary>
@@ -259,7 +355,8 @@ namespace MIVONEX.Common.DTO
         [System.Xml.Serialization.XmlEnum(Name = "0")]
         FailIfMultiMatch,
         [System.Xml.Serialization.XmlEnum(Name = "1")]
-        PickFirstMatching
+        PickFirstMatching,
+        FirstMatch = PickFirstMatching
     }
 
     public enum DtoTimerMode
@@ -302,5 +399,15 @@ namespace MIVONEX.Common.DTO
         TableList,
         CustomExtension,
         DocumentTree,
+        /// <summary>The stream holding the tables of a document (the table list).</summary>
+        Document = TableList,
+        /// <summary>The stream of a custom extension.</summary>
+        Extension = CustomExtension,
+        /// <summary>Text content of a document, loaded on demand only.</summary>
+        Text = 4,
+        /// <summary>Pre-content of a document, loaded on demand only.</summary>
+        PreContent = 5,
+        /// <summary>Media belonging to the work item.</summary>
+        WorkItem = 6,
     }
 }

@@ -16,6 +16,11 @@ namespace MIVONEX.Common.Utilities.Exceptions
         {
         }
 
+        public RESTServiceException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
         protected RESTServiceException(SerializationInfo serializationInfo, StreamingContext streamingContext)
             : base(serializationInfo, streamingContext)
         {

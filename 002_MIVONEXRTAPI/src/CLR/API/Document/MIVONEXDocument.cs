@@ -20,6 +20,7 @@ using System.Configuration;
 using System.Threading.Tasks;
 using MIVONEX.Common.Utilities.Logging;
 using MIVONEX.Common.Utilities;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

@@ -465,7 +465,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
     {
       string requestJson = JsonConvert.SerializeObject(workItem);
       return
-          _processServiceHttpClient.Post<DtoWorkItemValidity, StringContent>($"{WORKITEMS_PREFIX}check", func: () => new StringContent(requestJson, Encoding.UTF8, APPLICATION_JSON));
+          _processServiceHttpClient.Post<DtoWorkItemValidity, StringContent>($"{WORKITEMS_PREFIX}check", contentGenerator: () => new StringContent(requestJson, Encoding.UTF8, APPLICATION_JSON));
     }
 
     #endregion

@@ -7,6 +7,7 @@ using MIVONEX.Common.DTO.Document;
 using MIVONEX.Common.Utilities.Logging;
 using MIVONEX.RT.API.Document.Helper;
 using MIVONEX.RT.API.Document.Model;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using MIVONEX.RT.API.Document.Model;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

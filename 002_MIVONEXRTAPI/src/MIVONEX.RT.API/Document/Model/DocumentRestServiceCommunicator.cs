@@ -5,13 +5,10 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using MIVONEX.Common.DTO;
-using MIVONEX.Common.DTO.OperationsAPI;
 using MIVONEX.Common.Interfaces;
 using MIVONEX.Common.Utilities;
 using MIVONEX.RT.API.Document.Helper;
-using MIVONEX.RT.API.Exceptions;
 using MIVONEX.RT.API.Interfaces;
-using MIVONEX.RT.API.Processes.DC.Helper;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
 
@@ -200,6 +197,82 @@ namespace MIVONEX.RT.API.Document.Model
         }
 
         #region IDocumentRestServiceCommunicator Members
+
+        /// <summary>
+        /// Saves all streams in one transaction; the transaction is aborted when the save fails.
+        /// </summary>
+        /// <param name="dataToSave">The data to save.</param>
+        /// <returns>Returns the work item data.</returns>
+        public DtoWorkItemData SaveStreams(DtoSaveStreamsData dataToSave)
+        {
+            try
+            {
+                return SaveStreamsData(dataToSave);
+            }
+            catch
+            {
+                AbortTransaction(dataToSave.Transaction);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Loads a stream based on a given storage tag.
+        /// </summary>
+        /// <param name="storageTag">The storage tag.</param>
+        /// <returns>Returns the stream.</returns>
+        public Stream LoadStream(string storageTag)
+        {
+            return LoadStreamPrivate(storageTag);
+        }
+
+        /// <summary>
+        /// Loads a root document with all streams the loading configuration asks for.
+        /// </summary>
+        /// <param name="storageTag">The storage tag of the root document.</param>
+        /// <param name="docLoadingConfig">The loading configuration.</param>
+        /// <returns>Returns the download result.</returns>
+        public DownloadDocumentStreamResult LoadStreamsAll(string storageTag, DtoDocumentLoadingConfiguration docLoadingConfig)
+        {
+            if (_availableMediaTypes == null)
+                _availableMediaTypes = AvailableMediaTypes; // the media tags of the download are translated with them
+            return _svcClient.DownloadStreamsAll(storageTag, docLoadingConfig);
+        }
+
+        /// <summary>
+        /// Copies the document stored under the storage tag.
+        /// </summary>
+        /// <param name="storageTag">The storage tag of the document.</param>
+        /// <param name="storageID">The storage id.</param>
+        /// <returns>Returns the stream of the copy.</returns>
+        public Stream CopyDocument(string storageTag, int storageID)
+        {
+            return _svcClient.CopyDocument(StorageTag.GetDocumentIdFromTag(storageTag), storageID);
+        }
+
+        /// <summary>
+        /// Copies a document tree for another process.
+        /// </summary>
+        /// <param name="documentID">The document id.</param>
+        /// <param name="processType">The process to copy for.</param>
+        /// <param name="storageID">The storage id.</param>
+        /// <returns>Returns the work item of the copy.</returns>
+        public DtoWorkItemData CopyDocumentForProcess(Guid documentID, string processType, int storageID)
+        {
+            return _svcClient.CopyDocumentForProcess(documentID, processType, storageID);
+        }
+
+        /// <summary>
+        /// Reassigns the document stored under the storage tag to another parent work item.
+        /// </summary>
+        /// <param name="streamTag">The storage tag of the document.</param>
+        /// <param name="parentWorkItem">The new parent work item.</param>
+        /// <param name="transationToken">The transaction id.</param>
+        /// <returns>Returns the parent work item.</returns>
+        public DtoWorkItemData ReassignDocument(string streamTag, DtoWorkItemData parentWorkItem, Guid transationToken)
+        {
+            return _svcClient.ReassignDocument(CreateDocumentDto(streamTag, new Dictionary<Guid, string>()), parentWorkItem, transationToken);
+        }
 
         /// <summary>
         /// Saves the documents/medias with an existing transaction id.

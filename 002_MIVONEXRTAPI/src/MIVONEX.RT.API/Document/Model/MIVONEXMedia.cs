@@ -9,6 +9,7 @@ using MIVONEX.Common.DTO;
 using MIVONEX.Common.Interfaces.Document;
 using MIVONEX.Common.Utilities.Settings;
 using MIVONEX.RT.API.Document.Model;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document
 {

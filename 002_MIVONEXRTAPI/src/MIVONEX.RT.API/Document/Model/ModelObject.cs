@@ -11,6 +11,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using MIVONEX.Common.DTO;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document.Model
 {
@@ -679,7 +680,7 @@ namespace MIVONEX.RT.API.Document.Model
             return false;
         }
 
-        protected void NotifyModification(IModificationSubject subject, string propertyName, object propertyValueNew, ModificationType modificationType, object propertyValueOld = null)
+        protected void NotifyModification(IModificationSubject subject, string propertyName, object propertyValueNew, ModificationType modificationType = ModificationType.PropertyChanged, object propertyValueOld = null)
         {
             if (subject == null)
             {

@@ -1,4 +1,5 @@
 using System;
+using MIVONEX.Common.Interfaces.Document.Modification;
 
 namespace MIVONEX.RT.API.Document.Model
 {

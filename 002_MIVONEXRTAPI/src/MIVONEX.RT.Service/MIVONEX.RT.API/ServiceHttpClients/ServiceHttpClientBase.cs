@@ -209,7 +209,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         {
             AddHeaderIfAuthenticated();
 
-            var result = base.GetAsync(url).GetResult<TResult>(out var status);
+            var result = base.GetAsync(url).GetResult<TResult>(out var status, throwExceptions: false);
 
             if (status == HttpStatusCode.Unauthorized)
             {
@@ -355,7 +355,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             TResult result;
             using (var content = contentGenerator())
             {
-                result = base.PostAsync(url, content).GetResult<TResult>(out var status);
+                result = base.PostAsync(url, content).GetResult<TResult>(out var status, throwExceptions: false);
 
                 if (status == HttpStatusCode.Unauthorized)
                 {
@@ -620,7 +620,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             using (var content = contentGenerator())
             {
                 var streamResult = base.PutAsync(url, content);
-                result = streamResult.GetResult<TResult>(out var status);
+                result = streamResult.GetResult<TResult>(out var status, throwExceptions: false);
 
                 if (status == HttpStatusCode.Unauthorized)
                 {
@@ -703,7 +703,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         {
             AddHeaderIfAuthenticated();
 
-            var result = base.DeleteAsync(url).GetResult<TResult>(out var status);
+            var result = base.DeleteAsync(url).GetResult<TResult>(out var status, throwExceptions: false);
 
             if (status == HttpStatusCode.Unauthorized)
             {

@@ -74,7 +74,7 @@ namespace MIVONEX.RT.API.Document.Conversion
         {
             foreach (var item in pagesToDelete)
             {
-                item.Delete(doNotFlush: false);
+                item.Delete(deleteAttachedMedia: false);
             }
         }
         #endregion

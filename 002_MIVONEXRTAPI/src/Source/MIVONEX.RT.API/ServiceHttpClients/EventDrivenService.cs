@@ -1,6 +1,7 @@
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.EventDriven;
 using MIVONEX.Common.DTO.Search;
+using MIVONEX.RT.API.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text.RegularExpressions;
+using MIVONEX.Common.DTO;
 using MIVONEX.Common.Utilities;
 using MIVONEX.RT.API.Document;
 

@@ -1,5 +1,4 @@
 using MIVONEX.Common.DTO.Document;
-using MIVONEX.Common.DTO.Document.Model;
 using System;
 using System.Windows;
 using System.IO;

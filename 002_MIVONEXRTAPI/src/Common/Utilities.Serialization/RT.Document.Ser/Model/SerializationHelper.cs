@@ -7,6 +7,7 @@ namespace MIVONEX.RT.API.Document.Model {
 	using System.Xml.Serialization;
 	using System.Xml;
 	using System.Collections;
+	using MIVONEX.Common.Interfaces.Document.Modification;
 
 	static class SerializationHelper {
 		#region Stream Conversion Helpers

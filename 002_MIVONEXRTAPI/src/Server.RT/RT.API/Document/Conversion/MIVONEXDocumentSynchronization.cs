@@ -183,7 +183,7 @@ namespace MIVONEX.RT.API.Document.Conversion
                         }
 
                         var mivonexField = mivonexDocument.IndexFields.FirstOrDefault(f => f.FieldName.Equals(field.Name, StringComparison.OrdinalIgnoreCase));
-                        if (mivonexField != null && !field.UpdateField(mivonexField))
+                        if (mivonexField != null && !DocumentConvertingMethods.UpdateField(field, mivonexField))
                         {
                             var failedConvertedValueUpdate = new DtoFailedConvertedValueUpdate()
                             {

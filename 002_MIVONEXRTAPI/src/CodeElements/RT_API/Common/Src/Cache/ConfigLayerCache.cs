@@ -4,8 +4,8 @@ using MIVONEX.RT.API.Activity;
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Document;
 using MIVONEX.Common.Utilities;
+using MIVONEX.Common.Interfaces;
 using MIVONEX.Common.Interfaces.Document;
-using MIVONEX.Common.DTO.Extensions;
 using MIVONEX.Common.Utilities.Exceptions;
 using MIVONEX.RT.API.Interfaces;
 

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Document;
 using MIVONEX.Common.Utilities.Exceptions;
-using MIVONEX.Common.DTO.Extensions;
 using MIVONEX.RT.API.Interfaces;
 
 namespace MIVONEX.RT.API.Document.Conversion
