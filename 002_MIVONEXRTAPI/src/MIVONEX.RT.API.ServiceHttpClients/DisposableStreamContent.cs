@@ -77,7 +77,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         protected override bool TryComputeLength(out long length)
         {
             length = this.Length;
-            return Length > 0;
+            return Length >= 0;
         }
         
         protected override Task<Stream> CreateContentReadStreamAsync()
