@@ -8,6 +8,7 @@ using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Model;
 using Newtonsoft.Json;
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.Document;
+using DtoTableDefinition = MIVONEX.Common.DTO.Document.DtoTableDefinition;
 using MIVONEX.Common.DTO.EventDriven;
 using MIVONEX.Common.DTO.WIUpdate;
 using MIVONEX.RT.API;

@@ -115,7 +115,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure
                     entry.Open().CopyTo(entryMemoryStream);
                     var entryBytes = entryMemoryStream.ToByteArray();
 
-                    if (!FileTypeHelper.СontainFileExtension(name))
+                    if (!FileTypeHelper.ContainFileExtension(name))
                     {
                         name += FileTypeHelper.GetExtensionByContent(entryBytes);
                     }
