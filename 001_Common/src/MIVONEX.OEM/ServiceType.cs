@@ -3,7 +3,7 @@ using System;
 namespace MIVONEX.OEM
 {
     /// <summary>
-    /// The REST services which a service host runs. The service names that the RT API uses stand for the same services.
+    /// The REST services which a service host runs.
     /// </summary>
     [Flags]
     public enum ServiceType
@@ -19,11 +19,6 @@ namespace MIVONEX.OEM
         SystemMonitorService = 128,
         ThinDocument = 256,
         ActivityLauncher = 512,
-
-        ConfigurationService = Configuration,
-        DocumentService = Document,
-        ProcessService = Process,
-        ActivityServer = Configuration,
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         [Obsolete("This class will become obsolete in version 3+")]
         public ConfigurationServiceHttpClient(string serviceUrl)
         {
-            var helper = new ApiVersionHelper(MIVONEX.OEM.ServiceType.ActivityServer);
+            var helper = new ApiVersionHelper(MIVONEX.OEM.ServiceType.Configuration);
 
             serviceUrl = serviceUrl?.Trim() ?? helper.ServiceAddress;
             var appendix = helper.InsertVersionIntoUrlAppendix( helper.ServiceAppendix );
@@ -53,7 +53,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
  
         internal ConfigurationServiceHttpClient(HttpMessageHandler httpMessageHandler, IClientFactoryOptionsInternal options, Authenticator authenticator, string versionOverride = null)
         {
-            var helper = new ApiVersionHelper(MIVONEX.OEM.ServiceType.ConfigurationService, versionOverride);
+            var helper = new ApiVersionHelper(MIVONEX.OEM.ServiceType.Configuration, versionOverride);
 
             var appendix = helper.InsertVersionIntoUrlAppendix(helper.ServiceAppendix);
             var uri = options.ConfigurationServiceEndpoint.ToUriWithAppendix(appendix);

@@ -23,7 +23,7 @@ namespace MIVONEX.RT.API
 
         public async Task<ServiceEndpoints> GetServiceEndpointsAsync(Uri configServiceEndpoint)
         {
-            var helper = new ApiVersionHelper(ServiceType.ConfigurationService);
+            var helper = new ApiVersionHelper(ServiceType.Configuration);
             var uri = new ServiceEndpoint(configServiceEndpoint).ToUriWithAppendix(helper.InsertVersionIntoUrlAppendix(helper.ServiceAppendix) + "ServiceEndpoints");
 
             using (var client = new HttpClient())

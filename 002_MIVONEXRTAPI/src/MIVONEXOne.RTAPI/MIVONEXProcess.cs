@@ -798,8 +798,8 @@ namespace MIVONEX.RT.API
                         Action = DTORoutingAction.NoConditionalRouteMatched, 
                         SourceInstanceID = process.ActivityInstance.ActivityInstanceID,
                         SourceInstanceName = process.ActivityInstance.ActivityInstanceName,
-                        DestinationInstanceID = nextActivity.ActivityInstanceID,
-                        DestinationInstanceName = nextActivity.ActivityInstanceName,
+                        DestinationInstanceID = nextActivity?.ActivityInstanceID ?? 0,
+                        DestinationInstanceName = nextActivity?.ActivityInstanceName,
                         Expression = string.Empty,
                         Result = string.Empty
                     };

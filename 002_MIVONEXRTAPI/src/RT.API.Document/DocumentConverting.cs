@@ -585,7 +585,7 @@ namespace MIVONEX.RT.API.Document
             string baseUrl = null;
 
             if (baseUri == null)
-                baseUrl = MIVONEXServiceHelper.ServiceInfos[ServiceType.DocumentService].GetServiceAddress();
+                baseUrl = MIVONEXServiceHelper.ServiceInfos[ServiceType.Document].GetServiceAddress();
             else
                 baseUrl = baseUri.ToString();
 

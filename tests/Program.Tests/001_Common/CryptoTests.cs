@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using MIVONEX.Common.Utilities.OAuth;
 using Xunit;
@@ -12,6 +13,13 @@ namespace Program.Tests.Common
             var cipher = Crypto.EncryptStringAES("the secret", "shared");
             Assert.Equal("the secret", Crypto.DecryptStringAES(cipher, "shared"));
             Assert.ThrowsAny<CryptographicException>(() => Crypto.DecryptStringAES(cipher, "other"));
+        }
+
+        [Fact]
+        public void EmptyInputOrCipherWithoutIvIsRejected()
+        {
+            Assert.Throws<ArgumentNullException>(() => Crypto.EncryptStringAES("", "shared"));
+            Assert.Throws<ArgumentException>(() => Crypto.DecryptStringAES("CAAAAAEC", "shared"));
         }
     }
 }

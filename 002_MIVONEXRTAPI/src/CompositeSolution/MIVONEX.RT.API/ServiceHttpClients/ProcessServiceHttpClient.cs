@@ -56,7 +56,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
     public ProcessServiceHttpClient(string serviceUrl)
 #pragma warning restore 618
     {
-      var apiVersionHelper = new ApiVersionHelper(ServiceType.ProcessService);
+      var apiVersionHelper = new ApiVersionHelper(ServiceType.Process);
       serviceUrl = serviceUrl?.Trim() ?? apiVersionHelper.ServiceAddress;
       string appendix = apiVersionHelper.InsertVersionIntoUrlAppendix(apiVersionHelper.ServiceAppendix);
 
@@ -82,7 +82,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
       {
         throw new ArgumentNullException(nameof(httpMessageHandler));
       }
-      var apiVersionHelper = new ApiVersionHelper(ServiceType.ProcessService, version);
+      var apiVersionHelper = new ApiVersionHelper(ServiceType.Process, version);
       string appendix = apiVersionHelper.InsertVersionIntoUrlAppendix(apiVersionHelper.ServiceAppendix);
       Uri processServiceUri = options.ProcessServiceEndpoint.ToUriWithAppendix(appendix);
       _processServiceHttpClient = new ServiceHttpClientBase(httpMessageHandler, processServiceUri, authenticator);

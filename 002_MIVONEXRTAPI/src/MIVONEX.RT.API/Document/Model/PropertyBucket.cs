@@ -209,7 +209,8 @@ namespace MIVONEX.RT.API.Document.Model
                 {
                     Name = propertyName,
                     Type = type,
-                    Converter = attribute == null ? null : attribute.Converter
+                    Converter = attribute == null ? null : attribute.Converter,
+                    IsDelayed = attribute != null && attribute.IsDelayed
                 };
                 _properties.Add(propertyName, item);
             }

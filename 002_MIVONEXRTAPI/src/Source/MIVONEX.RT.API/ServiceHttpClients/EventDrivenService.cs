@@ -35,14 +35,14 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         public EventDrivenService(HttpMessageHandler httpMessageHandler, IClientFactoryOptionsInternal options, Authenticator authenticator, string versionOverride = null)
         {
             // Config Service
-            var helperConfigService = new ApiVersionHelper(OEM.ServiceType.ConfigurationService, versionOverride);
+            var helperConfigService = new ApiVersionHelper(OEM.ServiceType.Configuration, versionOverride);
             var apiAppendixConfig = helperConfigService.InsertVersionIntoUrlAppendix(helperConfigService.ServiceAppendix);
             Uri uriConfig = options.ConfigurationServiceEndpoint.ToUriWithAppendix(apiAppendixConfig);
             _configSvcHttpClient = new ServiceHttpClientBase(httpMessageHandler, uriConfig, authenticator);
             _configSvcHttpClient.Timeout = new TimeSpan(0, 3, 0);
 
             // Process Service
-            var helperProcessService = new ApiVersionHelper(OEM.ServiceType.ProcessService, versionOverride);
+            var helperProcessService = new ApiVersionHelper(OEM.ServiceType.Process, versionOverride);
             var apiAppendixProcess = helperProcessService.InsertVersionIntoUrlAppendix(helperProcessService.ServiceAppendix);
             Uri uriProcess = options.ProcessServiceEndpoint.ToUriWithAppendix(apiAppendixProcess);
             _processSvcHttpClient = new ServiceHttpClientBase(httpMessageHandler, uriProcess, authenticator);
@@ -52,14 +52,14 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         public EventDrivenService(HttpMessageHandler handler, string serviceUrl)
         {
             // Config Service
-            var helperConfigService = new ApiVersionHelper(OEM.ServiceType.ConfigurationService);
+            var helperConfigService = new ApiVersionHelper(OEM.ServiceType.Configuration);
             var apiAppendixConfig = helperConfigService.InsertVersionIntoUrlAppendix(helperConfigService.ServiceAppendix);
             Uri uriConfig = new Uri(serviceUrl + apiAppendixConfig);
             _configSvcHttpClient = new ServiceHttpClientBase(handler, uriConfig, ClientFactory.InternalDefault.GetAuthenticator());
             _configSvcHttpClient.Timeout = new TimeSpan(0, 3, 0);
 
             // Process Service
-            var helperProcessService = new ApiVersionHelper(OEM.ServiceType.ProcessService);
+            var helperProcessService = new ApiVersionHelper(OEM.ServiceType.Process);
             var apiAppendixProcess = helperProcessService.InsertVersionIntoUrlAppendix(helperProcessService.ServiceAppendix);
             Uri uriProcess = new Uri(serviceUrl + apiAppendixProcess);
             _processSvcHttpClient = new ServiceHttpClientBase(handler, uriProcess, ClientFactory.InternalDefault.GetAuthenticator());

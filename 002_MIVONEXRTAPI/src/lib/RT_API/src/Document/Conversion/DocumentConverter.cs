@@ -215,7 +215,7 @@ namespace MIVONEX.RT.API.Document.Conversion
                         dto.ChildDocuments = new List<DtoDocument>();
                     }
 
-                    var childDto = new DtoDocument {ParentDocumentId = documentID, ID = DocumentConverting.GetChildIdFromPath(child.ExternalLoadPath, 2)};
+                    var childDto = new DtoDocument {ParentDocumentId = documentID, ID = child.GetDocumentIDSafe()};
 
                     DtoDocument childDocToAdd;
 
