@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Text;
 
 namespace MIVONEX.Server
 {
@@ -48,10 +49,19 @@ namespace MIVONEX.Server
             }, true);
             r.Add("POST", WindowsBase + "token", c =>
             {
-                var account = c.Identity as HttpListenerBasicIdentity;
+                // The listener's own Basic authentication can hang GetContext on Mono: challenge and read the header here.
+                var basic = c.Request.Headers["Authorization"];
+                if (basic == null || !basic.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+                {
+                    var challenge = Reply.Json(new { Message = "Windows credentials are required." });
+                    challenge.Status = 401;
+                    challenge.Headers["WWW-Authenticate"] = "Basic realm=\"MIVONEX\"";
+                    return challenge;
+                }
+                var account = Encoding.UTF8.GetString(Convert.FromBase64String(basic.Substring(6).Trim())).Split(new[] { ':' }, 2);
                 var form = Form(c.Text());
-                return Token(s, Field(form, "grant_type") == "windows" && account != null && s.Users.Any(u => u.UserName == account.Name && u.Password == account.Password)
-                    ? account.Name : null);
+                return Token(s, Field(form, "grant_type") == "windows" && account.Length == 2 && s.Users.Any(u => u.UserName == account[0] && u.Password == account[1])
+                    ? account[0] : null);
             }, true);
         }
 

@@ -30,7 +30,8 @@ namespace MIVONEX.Server
                 Reply.Json(s.Process(c.Int("id")).Instances.Select(i => i.Info).ToList()));
             r.Add("GET", "Processes/{id:int}/documenttypes", c => Reply.Json(s.Process(c.Int("id")).DocumentTypes));
             r.Add("GET", "ActivityInstances/search", c => Reply.Json(Find(s, c).Select(i => i.Info).ToList()));
-            r.Add("GET", "ActivityInstances/{id:int}", c => Reply.Json(s.Instance(c.Int("id")).Info));
+            // An unknown instance (0 for a process definition without default route) is null, as the clients expect.
+            r.Add("GET", "ActivityInstances/{id:int}", c => Reply.Json(s.AllInstances.FirstOrDefault(i => i.Info.ActivityInstanceID == c.Int("id"))?.Info));
             r.Add("GET", "ActivityInstances/{id:int}/configuration", c => Reply.Json(Configuration(s.Instance(c.Int("id")))));
             r.Add("GET", "ActivityInstances/{id:int}/Process", c => Reply.Json(s.Instance(c.Int("id")).Route));
             r.Add("GET", "ActivityInstances/{id:int}/variables/{version:int}", c =>

@@ -198,7 +198,9 @@ namespace MIVONEX.Server
                 case "DOC":
                     var data = JsonConvert.DeserializeObject<DtoDocumentData>(part.Dto);
                     var old = s.Docs.FirstOrDefault(d => d.Data.DocumentID == data.DocumentID);
-                    data.DocumentIndex = data.DocumentIndex ?? old?.Data.DocumentIndex;
+                    // The client sends only the index values set since it loaded the document: they replace the saved ones of the same name.
+                    data.DocumentIndex = (old?.Data.DocumentIndex ?? new List<DtoDocumentIndex>()).Where(i => data.DocumentIndex?.All(n => n.IndexName != i.IndexName) ?? true)
+                        .Concat(data.DocumentIndex ?? new List<DtoDocumentIndex>()).ToList();
                     s.Docs.Insert(old == null ? s.Docs.Count : s.Docs.IndexOf(old), new Doc { Data = data, Bytes = part.Content, Storage = storage });
                     s.Docs.Remove(old);
                     break;

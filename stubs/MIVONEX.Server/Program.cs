@@ -29,9 +29,6 @@ namespace MIVONEX.Server
             var router = new Router(State.Load(dataFile), new Uri(prefix).AbsolutePath);
             var listener = new HttpListener();
             listener.Prefixes.Add(prefix);
-            listener.AuthenticationSchemeSelectorDelegate = request =>
-                request.Url.AbsolutePath.EndsWith(AuthService.WindowsBase + "token", StringComparison.OrdinalIgnoreCase)
-                    ? AuthenticationSchemes.Basic : AuthenticationSchemes.Anonymous;
             listener.Start();
             Console.WriteLine("MIVONEX stand-in server listening on " + prefix);
             while (listener.IsListening)
@@ -113,7 +110,6 @@ namespace MIVONEX.Server
         private byte[] _body;
 
         public HttpListenerRequest Request;
-        public System.Security.Principal.IIdentity Identity;
         public Dictionary<string, string> Args = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public string User;
 
@@ -200,7 +196,7 @@ namespace MIVONEX.Server
         public void Handle(HttpListenerContext http)
         {
             Reply reply;
-            var ctx = new Ctx { Request = http.Request, Identity = http.User?.Identity };
+            var ctx = new Ctx { Request = http.Request };
             try
             {
                 var route = Match(http.Request, ctx);

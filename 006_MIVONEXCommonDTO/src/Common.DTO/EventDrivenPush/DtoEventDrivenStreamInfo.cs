@@ -21,6 +21,7 @@ namespace MIVONEX.Common.DTO.EventDriven
 		/// <param name="id">
 		/// stream identifier
 		/// </param>
+		[Newtonsoft.Json.JsonConstructor]
 		public DtoEventDrivenStreamInfo( Guid id )
 		{
 			this.ID = id;

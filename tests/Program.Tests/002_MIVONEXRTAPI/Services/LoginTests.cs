@@ -1,5 +1,11 @@
+using System;
+using System.IO;
+using System.Security.Authentication;
+using System.Text.RegularExpressions;
+using System.Threading;
 using MIVONEX.Common.Utilities.Exceptions;
 using MIVONEX.RT.API;
+using MIVONEX.RT.API.Interfaces;
 using Program.Tests.Support;
 using Xunit;
 
@@ -16,15 +22,55 @@ namespace Program.Tests.RtApi
         }
 
         [Fact]
+        public void DiscoversTheEndpointsAndPingsEveryService()
+        {
+            var options = new ClientFactoryOptions(new ServiceDiscovery().GetServiceEndpointsAsync(_server.Url).Result);
+            options.UseWindowsLogin(StandInServer.User, StandInServer.Password);
+            var factory = new ClientFactory(options);
+            var session = new Session(((IClientFactoryInternal)factory).GetAuthenticator());
+
+            Assert.Contains("configuration service", factory.CreateConfigurationService().PingAsync().Result);
+            Assert.Contains("process service", factory.CreateProcessService().PingAsync().Result);
+            Assert.Matches("event-driven activities.*\n.*event-driven notifications", factory.CreateEventDrivenService().PingAsync().Result);
+            Assert.Contains("authentication service", session.PingAuthenticationServiceAsync().Result);
+            Assert.Contains("Windows authentication service", session.PingWindowsAuthenticationServiceAsync().Result);
+        }
+
+        [Fact]
         public void LogsInAndOutThroughTheDefaultFactory()
         {
             _server.RunInHost(() =>
             {
+                MIVONEXLogin.SetCredential(StandInServer.User, "wrong");
+                Assert.Throws<MIVONEXUnauthorizedException>(() => MIVONEXLogin.Login());
+                MIVONEXLogin.Logout();
+
                 MIVONEXLogin.SetCredential(StandInServer.User, StandInServer.Password);
                 Assert.True(MIVONEXLogin.Login());
+                Assert.Throws<AuthenticationException>(() => MIVONEXLogin.SetCredential(StandInServer.User, StandInServer.Password));
                 Assert.NotEmpty(new MIVONEXConfiguration().LoadAllProcesses());
                 MIVONEXLogin.Logout();
             });
+        }
+
+        [Fact]
+        public void GetsAMissingOrExpiredTokenOnA401AndTheCallGoesThrough()
+        {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            File.WriteAllText(Path.Combine(baseDir, "data-short-token.json"), Regex.Replace(File.ReadAllText(Path.Combine(baseDir, "data.json")),
+                "\"TokenLifetimeSeconds\":\\s*\\d+", "\"TokenLifetimeSeconds\": 1"));
+            using (var shortLived = new StandInServer("data-short-token.json"))
+            {
+                var factory = shortLived.CreateFactory();
+                var authenticator = ((IClientFactoryInternal)factory).GetAuthenticator();
+                var configuration = factory.CreateConfigurationService();
+
+                Assert.NotEmpty(configuration.LoadAllProcesses());
+                var first = authenticator.AuthenticationToken.Id;
+                Thread.Sleep(1500);
+                Assert.NotEmpty(configuration.LoadAllProcesses());
+                Assert.NotEqual(first, authenticator.AuthenticationToken.Id);
+            }
         }
     }
 }
