@@ -1,6 +1,10 @@
-// The example: a caller sends an input file to the "Invoice Intake" skill of the stand-in MIVONEX server, the activity
-// server's part runs the sample activities on the new work item, and the caller reads back what came of it.
+// The example: a UiPath robot activates the "Invoice Intake" skill of the stand-in MIVONEX server with an input file,
+// the activity server's part runs the sample activities on the new work item, and the robot reads the skill's status
+// and maps its result to workflow variables.
 using System;
+using System.Activities;
+using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -13,11 +17,13 @@ using MIVONEX.Common.Utilities.Activities;
 using MIVONEX.RT.API;
 using MIVONEX.RT.API.Activity;
 using MIVONEX.RT.API.Document;
+using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Model.WorkItemNotificationInfo;
+using Torlatix.Vantage.Connectors.UiPath.Activities;
 
 namespace Program.Example
 {
     /// <summary>
-    /// Starts the stand-in server, then plays the caller and the activity server against it.
+    /// Starts the stand-in server, then plays the robot (the UiPath activities) and the activity server against it.
     /// </summary>
     internal static class Program
     {
@@ -33,19 +39,41 @@ namespace Program.Example
             var server = StartServer(out var url);
             try
             {
-                var endpoints = new ServiceDiscovery().GetServiceEndpointsAsync(url).Result;
-                var options = new ClientFactoryOptions(endpoints);
-                options.UseWindowsLogin(User, Password);
-                var caller = new ClientFactory(options);
-
-                // 1. The caller starts the skill with the input file. (The UiPath part: Activate Skill.)
-                var workItemId = SendToSkill(caller, input);
+                // 1. The robot activates the skill with the input file (Activate Skill); the work item id comes back.
+                int workItemId;
+                using (var file = File.OpenRead(input))
+                {
+                    var document = InputSkillDocument.CreateDocument("Skill", Path.GetFileName(input), file).AddCustomValue("Channel", "example");
+                    document.DocumentType = "Invoice";
+                    workItemId = (int)Run(new VantageActivationService(), url, ("InputSkillDocument", document))["WorkItemId"];
+                }
+                Console.WriteLine("Activate Skill sent {0} to {1}/{2}/{3}: work item {4}", Path.GetFileName(input), Organization, Department, Skill, workItemId);
 
                 // 2. The activity server runs the skill's activities on the new work item.
-                RunActivityServer(endpoints, workItemId);
+                RunActivityServer(new ServiceDiscovery().GetServiceEndpointsAsync(url).Result, workItemId);
 
-                // 3. The caller reads back what came of it. (The UiPath part: Get Skill Status, Map Skill Results.)
-                ReadBack(caller, workItemId);
+                // 3. The robot reads where the work item is (Get Skill Status) and maps the result to its variables (Map Skill Results).
+                var info = (WorkItemNotificationInfo)Run(new VantageMessagingService(), url, ("WorkItemId", workItemId))["WorkItemInformation"];
+                Console.WriteLine("Get Skill Status: work item {0} of {1} at {2}, {3}, \"{4}\"", info.WorkItemInfo.WorkItemID, info.WorkItemInfo.ProcessName,
+                    info.WorkItemInfo.ActivityName, info.WorkItemInfo.Status, info.WorkItemInfo.Message);
+                foreach (var notification in info.Notifications)
+                {
+                    Console.WriteLine("  notification {0} from {1} ({2}): \"{3}\"", notification.Id, notification.ActivityInfo.ActivityInstanceName, notification.Status, notification.Message);
+                }
+                var mapping = new Dictionary<string, string>
+                {
+                    { "Invoice_InvoiceNumber", "number" }, { "Invoice_Amount", "amount" }, { "Invoice_InvoiceDate", "date" }, { "Invoice_Lines", "lines" },
+                };
+                var variables = Run(new VantageMappingService(), url, ("WorkItemId", workItemId), ("Mapping", mapping),
+                    ("number", ""), ("amount", 0m), ("date", DateTime.MinValue), ("lines", new DataTable()));
+                Console.WriteLine("Map Skill Results: number = {0}, amount = {1}, date = {2:yyyy-MM-dd}, files: {3}", variables["number"], variables["amount"], variables["date"],
+                    string.Join(", ", ((IEnumerable<KeyValuePair<string, byte[]>>)variables["OutputFiles"]).Select(f => f.Key)));
+                var lines = (DataTable)variables["lines"];
+                Console.WriteLine("  lines (DataTable {0}): {1}", lines.TableName, string.Join(" | ", lines.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                foreach (DataRow row in lines.Rows)
+                {
+                    Console.WriteLine("    " + string.Join(" | ", row.ItemArray));
+                }
                 return 0;
             }
             finally
@@ -53,6 +81,25 @@ namespace Program.Example
                 server.Kill();
                 server.WaitForExit();
             }
+        }
+
+        /// <summary>
+        /// Runs a UiPath activity as the robot does (the System.Activities stand-in), with the server's settings and, for
+        /// a skill activity, the skill's names; the other inputs are its arguments and workflow variables.
+        /// </summary>
+        private static IDictionary<string, object> Run(Activity activity, string url, params (string Name, object Value)[] inputs)
+        {
+            var all = inputs.ToDictionary(i => i.Name, i => i.Value);
+            all["ServerUrl"] = url;
+            all["UserName"] = User;
+            all["Password"] = Password;
+            if (activity is AsyncSkillVantageActivity)
+            {
+                all["Organization"] = Organization;
+                all["Department"] = Department;
+                all["Skill"] = Skill;
+            }
+            return WorkflowInvoker.Invoke(activity, all);
         }
 
         /// <summary>Starts the stand-in server (beside this program, with its data.json) on 127.0.0.1 and a free port.</summary>
@@ -70,22 +117,6 @@ namespace Program.Example
             });
             Console.WriteLine(server.StandardOutput.ReadLine());
             return server;
-        }
-
-        /// <summary>Sends the file to the initializer of the skill's newest version; the answer names the new work item.</summary>
-        private static int SendToSkill(ClientFactory caller, string input)
-        {
-            var eda = caller.CreateEventDrivenService();
-            var skill = eda.GetEventDrivenProcessesAsync().Result
-                .Single(p => p.ClientName == Organization && p.ProjectName == Department && p.ProcessName == Skill);
-            var initializer = eda.FindEventDrivenActivities(skill.ProcessID).Result.Single(a => a.ExecutionType == DtoActivityExecutionType.EventDrivenInitializer);
-            using (var file = File.OpenRead(input))
-            {
-                var notification = eda.SendToActivityAsync(initializer, file).Result;
-                Console.WriteLine("Sent {0} to {1} of {2} {3}.{4}: work item {5}, \"{6}\"", Path.GetFileName(input), initializer.ActivityInstanceName,
-                    skill.ProcessName, skill.ProcessVersionMajor, skill.ProcessVersionMinor, notification.WorkItemID, notification.Message);
-                return notification.WorkItemID;
-            }
         }
 
         /// <summary>
@@ -117,20 +148,6 @@ namespace Program.Example
             {
                 AppDomain.Unload(domain);
                 File.Delete(config);
-            }
-        }
-
-        /// <summary>Prints the work item, its notifications and their streams as the caller reads them.</summary>
-        private static void ReadBack(ClientFactory caller, int workItemId)
-        {
-            var eda = caller.CreateEventDrivenService();
-            var workItem = caller.CreateProcessService().GetWorkItemData(workItemId);
-            var instance = caller.CreateConfigurationService().LoadActivityInstanceInfo(workItem.ActivityInstanceID);
-            Console.WriteLine("Caller reads work item {0}: {1} at {2}, \"{3}\"", workItem.WorkItemID, workItem.Status, instance.ActivityInstanceName, workItem.Message);
-            foreach (var notification in eda.GetPendingNotificationsAsync(workItem).Result)
-            {
-                Console.WriteLine("Notification {0} ({1}): \"{2}\", stream:", notification.ID, notification.Status, notification.Message);
-                Console.WriteLine(new StreamReader(eda.GetEventStreamAsync(notification.RelatedStream).Result).ReadToEnd());
             }
         }
     }
@@ -165,7 +182,7 @@ namespace Program.Example
             Load<ISTGUnattendedActivity>(workItem).Process(workItem, document);
             Route(workItem, document);
 
-            // The responder: its stream is stored for the work item, where the caller finds it
+            // The responder: its stream is stored for the work item, where Map Skill Results finds it
             workItem = Process.LockWorkItem(Process.GetWorkItemData(workItemId));
             document = Process.LoadDocument(workItem);
             var response = Load<ISTGEventDrivenResponderActivity>(workItem).Process(workItem, document);

@@ -8,6 +8,8 @@ using MIVONEX.Common.DTO;
 using MIVONEX.RT.API;
 using MIVONEX.RT.API.Activity;
 using MIVONEX.RT.API.Document;
+using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure;
+using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Model;
 
 namespace Samples.Activities
 {
@@ -25,7 +27,8 @@ namespace Samples.Activities
     }
 
     /// <summary>
-    /// Event-driven initializer: a document of the process's Invoice type from the "Field=value" lines of the input.
+    /// Event-driven initializer: a document of the process's Invoice type from the "Field=value" lines of the files in the
+    /// input package (the zip that Activate Skill sends); a line naming a table adds a row of its ';'-separated cells.
     /// </summary>
     public class SkillInitializer : MIVONEXEventDrivenInitializerAbstract<SampleSettings>
     {
@@ -42,11 +45,32 @@ namespace Samples.Activities
             {
                 type.AppendFieldDefinition(new MIVONEXFieldDefinition(field.Name, field.FieldType));
             }
+            foreach (var table in definition.TableDefinitions)
+            {
+                var tableDefinition = new MIVONEXTableDefinition(table.Name);
+                foreach (var column in table.ColumnDefinitions)
+                {
+                    tableDefinition.AppendColumnDefinition(column.Name, column.ColumnType);
+                }
+                type.AppendTableDefinition(tableDefinition);
+            }
             var document = new MIVONEXDocument(workItem);
             document.Initialize(type);
-            foreach (var pair in new StreamReader(eventStream).ReadToEnd().Split('\n').Select(l => l.Split('=')).Where(p => p.Length == 2))
+            var files = Archivator.UnZip(eventStream).Where(f => f.Key != "metadata.json");
+            foreach (var pair in files.SelectMany(f => Encoding.UTF8.GetString(f.Value).Split('\n')).Select(l => l.Split('=')).Where(p => p.Length == 2))
             {
-                document.IndexFields.Single(f => f.FieldName == pair[0].Trim()).FieldValue.Set(pair[1].Trim());
+                var table = document.Tables.SingleOrDefault(t => t.TableName == pair[0].Trim());
+                if (table == null)
+                {
+                    document.IndexFields.Single(f => f.FieldName == pair[0].Trim()).FieldValue.Set(pair[1].Trim());
+                    continue;
+                }
+                var row = table.InsertNewRow();
+                var cells = pair[1].Split(';');
+                for (var i = 0; i < cells.Length; i++)
+                {
+                    row.Cells[i].CellValue.Set(cells[i].Trim());
+                }
             }
             return document;
         }
@@ -68,19 +92,27 @@ namespace Samples.Activities
     }
 
     /// <summary>
-    /// Event-driven responder: answers with the document's filled fields as "Field=value" lines.
+    /// Event-driven responder: answers with the package that Map Skill Results reads, a zip whose root metadata.json holds
+    /// the document's fields and tables as a SkillDocument.
     /// </summary>
     public class SkillResponder : MIVONEXEventDrivenResponderAbstract<SampleSettings>
     {
         public override Stream GenerateStreamDefinition()
         {
-            return new MemoryStream(Encoding.UTF8.GetBytes("Field=value lines of the filled fields"));
+            return new MemoryStream(Encoding.UTF8.GetBytes("metadata.json of the document's fields and tables"));
         }
 
         public override Stream Process(DtoWorkItemData workItem, MIVONEXDocument document)
         {
-            var lines = document.IndexFields.Where(f => !string.IsNullOrEmpty(f.FieldValue.Text)).Select(f => f.FieldName + "=" + f.FieldValue.Text);
-            return new MemoryStream(Encoding.UTF8.GetBytes(string.Join("\n", lines)));
+            var result = new SkillDocumentWithFiles { DocumentType = document.DocumentType, DocumentName = document.Name };
+            result.IndexFields.AddRange(document.IndexFields.Select(f => new IndexField { Name = f.FieldName, Value = f.FieldValue.Text }));
+            result.Tables.AddRange(document.Tables.Select(t => new Table
+            {
+                Name = t.TableName,
+                Header = t.ColumnDefinition.Select(c => c.Name).ToList(),
+                Rows = t.Rows.Select(r => r.Cells.Select(c => c.CellValue.Text).ToList()).ToList(),
+            }));
+            return Archivator.Zip(result);
         }
     }
 }
