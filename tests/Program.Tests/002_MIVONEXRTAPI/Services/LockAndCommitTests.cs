@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading;
 using System.Collections.Generic;
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.Utilities.Exceptions;
@@ -77,7 +79,8 @@ namespace Program.Tests.RtApi
             Assert.Contains(workItem.WorkItemID, _process.GetWorkItemIDsWithExpiredHeartbeat(limit, 1000));
             Assert.Contains(_process.GetWorkItemsWithExpiredHeartbeat(limit, 1000), w => w.WorkItemID == workItem.WorkItemID);
             _process.ReportHeartbeat(new DtoHeartbeat { WorkItemID = workItem.WorkItemID, ReportedAt = DateTime.UtcNow.AddHours(1) });
-            Assert.DoesNotContain(workItem.WorkItemID, _process.GetWorkItemIDsWithExpiredHeartbeat(limit, 1000));
+            // The heartbeat is sent without waiting for the answer: give it up to 5 s to arrive.
+            Assert.True(SpinWait.SpinUntil(() => !_process.GetWorkItemIDsWithExpiredHeartbeat(limit, 1000).Contains(workItem.WorkItemID), 5000));
 
             var other = Create(1, 12);
             _process.DeleteWorkItem(workItem);
