@@ -21,11 +21,6 @@ namespace Microsoft.JScript
         private static int _assemblyCount;
 
         /// <summary>
-        /// Gets the file name extension of JScript source files.
-        /// </summary>
-        public override string FileExtension => "js";
-
-        /// <summary>
         /// Compiles the sources into an in-memory assembly holding one type per JScript class.
         /// </summary>
         /// <param name="options">The compiler parameters; the assembly is always generated in memory.</param>
@@ -48,7 +43,7 @@ namespace Microsoft.JScript
                     int bodyEnd = FindClosingBrace(text, bodyStart);
                     if (bodyEnd < 0)
                     {
-                        AddError(results, text, header.Index, "JS1002", "Expected '}'");
+                        AddError(results, "JS1002", "Expected '}'");
                         pos = text.Length;
                         break;
                     }
@@ -60,9 +55,7 @@ namespace Microsoft.JScript
                     }
                     catch (ParserException ex)
                     {
-                        var error = AddError(results, text, bodyStart, "JS1002", ex.Description);
-                        error.Line += ex.LineNumber - 1;
-                        error.Column = ex.LineNumber == 1 ? error.Column + ex.Column - 1 : ex.Column;
+                        AddError(results, "JS1002", ex.Description);
                     }
                     pos = bodyEnd + 1;
                 }
@@ -163,24 +156,13 @@ namespace Microsoft.JScript
             }
             if (isCode)
             {
-                AddError(results, text, from + outside.Length - outside.TrimStart().Length, "JS1000", "Only import directives and classes are compiled by this stand-in");
+                AddError(results, "JS1000", "Only import directives and classes are compiled by this stand-in");
             }
         }
 
-        private static CompilerError AddError(CompilerResults results, string text, int index, string number, string message)
+        private static void AddError(CompilerResults results, string number, string message)
         {
-            int line = 1, lineStart = 0;
-            for (int i = 0; i < index; i++)
-            {
-                if (text[i] == '\n')
-                {
-                    line++;
-                    lineStart = i + 1;
-                }
-            }
-            var error = new CompilerError(string.Empty, line, index - lineStart + 1, number, message);
-            results.Errors.Add(error);
-            return error;
+            results.Errors.Add(new CompilerError(string.Empty, 0, 0, number, message));
         }
     }
 }

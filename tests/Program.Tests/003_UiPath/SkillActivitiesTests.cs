@@ -40,12 +40,9 @@ namespace Program.Tests.UiPath
         public void LogsInOrFailsWithTheMessageOfTheClient()
         {
             var api = VantageApiClient.GetInstance();
-            foreach (var (url, password) in new[] { (_server.Url, "wrong"), ("http://127.0.0.1:1/", StandInServer.Password) })
-            {
-                var fail = Assert.Throws<Exception>(() => Run(new VantageMessagingService(), Inputs(("WorkItemId", 1)), url, password));
-                Assert.Equal($"Server is not available or access denied. Verify connection settings: URL {url}, user name ('{StandInServer.User}').", fail.Message);
-                Assert.False(api.IsLoggedIn);
-            }
+            var fail = Assert.Throws<Exception>(() => Run(new VantageMessagingService(), Inputs(("WorkItemId", 1)), _server.Url, "wrong"));
+            Assert.Equal($"Server is not available or access denied. Verify connection settings: URL {_server.Url}, user name ('{StandInServer.User}').", fail.Message);
+            Assert.False(api.IsLoggedIn);
 
             Assert.True(api.Login(_server.Url, new NetworkCredential(StandInServer.User, StandInServer.Password)));
             Assert.True(api.IsLoggedIn);

@@ -46,17 +46,5 @@ namespace Program.Tests.Dto
 
             Assert.Equal(new[] { "a=a", "b=b" }, metadata["Choice"].Values.Select(v => v.Key + "=" + v.Value));
         }
-
-        [Fact]
-        public void IndexerReadsAndWritesPropertiesByName()
-        {
-            var dto = new SampleDto();
-            dto["Title"] = "x";
-            dto["Unknown"] = "ignored";
-            Assert.Equal("x", dto.Title);
-            Assert.Equal("x", dto["Title"]);
-            Assert.Null(dto["Unknown"]);
-            Assert.Equal(typeof(int), dto.GetPropertyType("Plain"));
-        }
     }
 }

@@ -1,13 +1,9 @@
 namespace MIVONEX.Common.DTO.Designer
 {
     /// <summary>
-    /// A design-time activity bundle, stored by IActivityBundleStorage under its ID.
+    /// A design-time activity bundle, as IActivityBundleStorage loads and stores it.
     /// </summary>
     public class DtoActivityBundle
     {
-        /// <summary>
-        /// Gets or sets the ID of the bundle.
-        /// </summary>
-        public int ID { get; set; }
     }
 }

@@ -6,7 +6,7 @@ using MIVONEX.RT.API.Document.Factories;
 using MIVONEX.RT.API.Process;
 using Xunit;
 
-namespace Program.Tests.RTAPI.Routing
+namespace Program.Tests.RtApi.Routing
 {
     /// <summary>
     /// Routing conditions evaluated by <see cref="ExpressionExecutor"/> (through the Microsoft.JScript stand-in) against an offline document.

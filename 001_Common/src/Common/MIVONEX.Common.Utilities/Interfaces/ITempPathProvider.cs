@@ -8,10 +8,7 @@ namespace MIVONEX.Common.Utilities.Interfaces
     public interface ITempPathProvider
     {
         string GetTempPath();
-        string GetRandomTempPath(string filenameBase = "tmp");
-        string CreateTempPath(string basename);
         Stream CreateSelfDestroyingFileHandle();
-        string GetTempFileName(string filenameBase = "tmp");
         void Cleanup();
     }
 }

@@ -263,18 +263,6 @@ namespace MIVONEX.RT.API.Document.Model
         }
 
         /// <summary>
-        /// Reassigns the document stored under the storage tag to another parent work item.
-        /// </summary>
-        /// <param name="streamTag">The storage tag of the document.</param>
-        /// <param name="parentWorkItem">The new parent work item.</param>
-        /// <param name="transationToken">The transaction id.</param>
-        /// <returns>Returns the parent work item.</returns>
-        public DtoWorkItemData ReassignDocument(string streamTag, DtoWorkItemData parentWorkItem, Guid transationToken)
-        {
-            return _svcClient.ReassignDocument(CreateDocumentDto(streamTag, new Dictionary<Guid, string>()), parentWorkItem, transationToken);
-        }
-
-        /// <summary>
         /// Saves the documents/medias with an existing transaction id.
         /// </summary>
         /// <param name="dataToSave">The data to save.</param>

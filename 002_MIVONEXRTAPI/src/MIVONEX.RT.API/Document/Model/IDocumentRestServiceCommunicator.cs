@@ -17,16 +17,6 @@ namespace MIVONEX.RT.API.Document.Model
         List<DtoMediaType> AvailableMediaTypes { get; }
 
         /// <summary>
-        /// The name of the communicator.
-        /// </summary>
-        string Name { get; }
-
-        /// <summary>
-        /// Moves extension streams to other owners.
-        /// </summary>
-        bool AdjustExtensionOwners(DtoMediaOwnerModification modifiedExtensions, int storageId);
-
-        /// <summary>
         /// Copies the document stored under the tag and returns the copy.
         /// </summary>
         Stream CopyDocument(string storageTag, int storageID);
@@ -55,11 +45,6 @@ namespace MIVONEX.RT.API.Document.Model
         /// Loads a root document with the streams the configuration asks for.
         /// </summary>
         DownloadDocumentStreamResult LoadStreamsAll(string storageTag, DtoDocumentLoadingConfiguration docLoadingConfig);
-
-        /// <summary>
-        /// Reassigns the document stored under the tag to another parent work item.
-        /// </summary>
-        DtoWorkItemData ReassignDocument(string streamTag, DtoWorkItemData parentWorkItem, Guid transationToken);
 
         /// <summary>
         /// Removes the work items of the child documents.

@@ -20,10 +20,6 @@ namespace MIVONEX.RT.API.Document.Model
         /// </summary>
         internal static TypeSpec Parse(string typeName)
         {
-            if (string.IsNullOrEmpty(typeName))
-            {
-                throw new ArgumentNullException(nameof(typeName));
-            }
             return new TypeSpec(typeName);
         }
 

@@ -1,7 +1,7 @@
 namespace MIVONEX.Common.DTO.Configuration
 {
     /// <summary>
-    /// One activity bundle which is assigned to the worker machine. Nothing in this product reads its content yet.
+    /// One activity bundle which is assigned to the worker machine; nothing in this product reads its content.
     /// </summary>
     public class DtoHostedActivityBundle
     {
