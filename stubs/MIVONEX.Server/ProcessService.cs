@@ -211,6 +211,7 @@ namespace MIVONEX.Server
             workItem.Status = sent.Status;
             workItem.Message = sent.Message;
             workItem.Priority = sent.Priority;
+            workItem.ExpirationDate = sent.ExpirationDate;
             workItem.RoutingData = sent.RoutingData;
             workItem.PreviousInstanceID = sent.PreviousInstanceID;
             workItem.ExternalUserName = sent.ExternalUserName;

@@ -99,6 +99,8 @@ namespace MIVONEX.RT.API.Document.Model
 
         public void InitAudit(Guid docId, IList<DtoDocumentAudit> auditData, DtoWorkItemData workItem)
         {
+            var auditWorkItemData = new DtoDocumentAuditWorkItemData { DocumentAudits = auditData, WorkItemData = workItem };
+            _auditList.AddOrUpdate(docId, auditWorkItemData, (key, oldValue) => oldValue = auditWorkItemData);
         }
 
         public void InitName(Guid docId, string documentName)

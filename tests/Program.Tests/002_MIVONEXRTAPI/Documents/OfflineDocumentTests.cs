@@ -189,14 +189,15 @@ namespace Program.Tests.RtApi.Documents
             }).Document;
             dto.DocumentName = "edited";
             dto.IndexFields[0].FieldValue.TypedValue = "Globex";
-            dto.IndexFields[4].FieldValue.TypedValue = "not a date";
-            dto.Tables[0].Rows[0].Cells[1].CellValue.TypedValue = "many";
+            dto.IndexFields[4].FieldValue.TypedValue = dto.IndexFields[4].FieldValue.Text = "not a date";
+            dto.Tables[0].Rows[0].Cells[1].CellValue.TypedValue = dto.Tables[0].Rows[0].Cells[1].CellValue.Text = "many";
             dto.Tables[1].Rows.Clear();
             dto.CustomValues.Clear();
 
             DocumentConverting.SynchronizeDocument(doc, dto);
 
             Assert.Equal(new[] { "F4", "Quantity" }, dto.FailedConvertedValueUpdates.Select(f => f.Name));
+            Assert.Equal(new[] { "not a date", "many" }, dto.FailedConvertedValueUpdates.Select(f => f.Value));
             Assert.Equal("edited", doc.Name);
             Assert.Equal(new[] { "Globex", Values[4] }, new[] { doc.IndexFields[0], doc.IndexFields[4] }.Select(f => f.FieldValue.Get()));
             Assert.Equal(40, doc.Tables[0].Rows[0].Cells[1].CellValue.Get());

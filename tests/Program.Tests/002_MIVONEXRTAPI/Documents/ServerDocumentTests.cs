@@ -122,6 +122,7 @@ namespace Program.Tests.RtApi.Documents
                 var again = MIVONEXDocument.Load(process.GetWorkItemData(workItem.WorkItemID));
                 Assert.Equal("A-2", again.IndexFields[0].FieldValue.Get());
                 Assert.Equal("first", again.ChildDocuments.Single().Name);
+                Assert.Contains(again.GetDocumentAudits(), a => a.Action == "Value Changed" && a.Property == "Text" && a.Value == "A-1 -> A-2");
             }));
         }
 
@@ -155,7 +156,6 @@ namespace Program.Tests.RtApi.Documents
                 var otherDoc = process.LoadDocument(other);
                 Assert.NotEqual(doc.ID, otherDoc.ID);
                 Assert.Equal("B-1", otherDoc.IndexFields[0].FieldValue.Get());
-                Assert.NotNull(doc.GetDocumentAudits());
                 Assert.Contains(process.GetWorkItemAudits(workItem.WorkItemID), a => a.Action == "DocumentSaved");
             }));
         }

@@ -31,6 +31,7 @@ namespace Program.Tests.RtApi.Routing
             var process = new MIVONEXProcess();
             var configuration = new MIVONEXConfiguration();
             var workItem = process.LockWorkItem(process.CreateWorkItem(new DtoWorkItemData { ProcessID = 3, ActivityInstanceID = instanceId }));
+            workItem.ExpirationDate = workItem.DateCreated.AddHours(1);
             var type = new MIVONEXDocumentType("Invoice", 3);
             type.AppendFieldDefinition(new MIVONEXFieldDefinition("Amount", DtoMIVONEXDataType.MIVONEXDouble));
             var document = new MIVONEXDocument(workItem);
@@ -46,9 +47,10 @@ namespace Program.Tests.RtApi.Routing
             _server.RunInHost(() =>
             {
                 MIVONEXLogin.SetCredential(StandInServer.User, StandInServer.Password);
-                // Check: FailIfMultiMatch, Amount > 1000 to Review (33), Amount > 5000 to Approve (34), no default route
+                // Check: FailIfMultiMatch, Amount > 1000 to Review (33) halving the time left, Amount > 5000 to Approve (34), no default route
                 var read = Move(31, 2000, out _);
                 Assert.Equal(33, read.ActivityInstanceID);
+                Assert.Equal(read.DateCreated.AddMinutes(30), read.ExpirationDate);
                 Assert.Equal(DtoWorkItemStatus.Available, read.Status);
                 Assert.Equal(DTORoutingAction.ConditionalRouteChecked, read.RoutingData.Single().Action);
 

@@ -15,11 +15,13 @@ namespace Program.Tests.RtApi
     [Collection(StandInServerCollection.Name)]
     public class EventDrivenTests
     {
+        private readonly StandInServer _server;
         private readonly ISTGEventDriven _eventDriven;
         private readonly ISTGProcess _process;
 
         public EventDrivenTests(StandInServer server)
         {
+            _server = server;
             var factory = server.CreateFactory();
             _eventDriven = factory.CreateEventDrivenService();
             _process = factory.CreateProcessService();
@@ -74,6 +76,17 @@ namespace Program.Tests.RtApi
             Assert.Equal(DtoNotificationStatus.NotProcessed, notification.Status);
             _eventDriven.DeleteNotificationAsync(notification).Wait();
             Assert.Null(_eventDriven.GetNotificationAsync(sent.ID).Result);
+        }
+
+        [Fact]
+        public void AStreamStoredAsTheFirstCallOfANewClientComesBackWhole()
+        {
+            var initializer = new DtoActivityInstanceInfo { ActivityInstanceID = 21 };
+            var workItem = _process.GetWorkItemData(_eventDriven.SendToActivityAsync(initializer, new MemoryStream(Encoding.UTF8.GetBytes("package"))).Result.WorkItemID);
+
+            var stored = _server.CreateFactory().CreateEventDrivenService()
+                .StoreEventStreamAsync(new DtoEventDrivenStreamPayload(new MemoryStream(Encoding.UTF8.GetBytes("result")), workItem, "done")).Result;
+            Assert.Equal("result", Read(_eventDriven.GetEventStreamAsync(stored.ID).Result));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Authentication;
 using System.Text.RegularExpressions;
 using System.Threading;
+using MIVONEX.Common.DTO;
 using MIVONEX.Common.Utilities.Exceptions;
 using MIVONEX.RT.API;
 using MIVONEX.RT.API.Interfaces;
@@ -70,6 +71,11 @@ namespace Program.Tests.RtApi
                 Thread.Sleep(1500);
                 Assert.NotEmpty(configuration.LoadAllProcesses());
                 Assert.NotEqual(first, authenticator.AuthenticationToken.Id);
+
+                // an upload after the token expired: the retry carries the renewed token
+                Thread.Sleep(1500);
+                var sent = factory.CreateEventDrivenService().SendToActivityAsync(new DtoActivityInstanceInfo { ActivityInstanceID = 21 }, new MemoryStream(new byte[] { 1, 2, 3 })).Result;
+                Assert.True(sent.WorkItemID > 0);
             }
         }
     }

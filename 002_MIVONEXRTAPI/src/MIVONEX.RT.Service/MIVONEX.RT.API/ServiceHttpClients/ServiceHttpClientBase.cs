@@ -460,6 +460,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             {
                 AuthenticateIfNeeded();
                 HttpRequestMessage cloneMsg = msg.Clone();
+                cloneMsg.Headers.Remove("authorization");
                 cloneMsg.Content = contentGenerator();
 
                 response = await base.SendAsync(cloneMsg).ConfigureAwait(false);
@@ -483,6 +484,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             {
                 AuthenticateIfNeeded();
                 HttpRequestMessage cloneMsg = msg.Clone();
+                cloneMsg.Headers.Remove("authorization");
                 cloneMsg.Content = contentGenerator();
 
                 response = await base.SendAsync(cloneMsg).ConfigureAwait(false);

@@ -140,6 +140,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
                     {
                         throw new InvalidOperationException($"Rewinding this stream to store it for a workitem is not possible. {new {workitem = dto.WorkItemIdentifier, streamPos = dto.Data.CanSeek}}");
                     }
+                    dto.Data.Position = 0;
                     return new StreamContent(new NonDisposableStream(dto.Data))
                     {
                         Headers = { ContentType = new MediaTypeHeaderValue("application/octet-stream") }

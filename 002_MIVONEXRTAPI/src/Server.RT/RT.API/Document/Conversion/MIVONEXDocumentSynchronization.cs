@@ -190,7 +190,7 @@ namespace MIVONEX.RT.API.Document.Conversion
                                 IsField = true,
                                 Type = field.FieldType,
                                 Name = field.Name,
-                                Value = field.FieldValue.ToString(),
+                                Value = field.FieldValue.Text,
                             };
 
                             dtoDocument.FailedConvertedValueUpdates.Add(failedConvertedValueUpdate);
