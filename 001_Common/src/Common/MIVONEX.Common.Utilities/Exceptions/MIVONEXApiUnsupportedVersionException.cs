@@ -19,6 +19,8 @@ namespace MIVONEX.Common.Utilities.Exceptions
             StreamingContext context)
             : base(info, context)
         {
+            ApiVersion = info.GetString("ApiVersion");
+            SupportedVersions = (IEnumerable<string>)info.GetValue("Supported Versions", typeof(IEnumerable<string>));
         }
 
         public MIVONEXApiUnsupportedVersionException(string message)

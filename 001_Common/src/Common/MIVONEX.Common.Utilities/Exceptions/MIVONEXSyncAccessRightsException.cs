@@ -17,6 +17,7 @@ namespace MIVONEX.Common.Utilities.Exceptions
             StreamingContext context)
             : base(info, context)
         {
+            ProgressMessage = info.GetString("ProgressMessage");
         }
 
         public MIVONEXSyncAccessRightsException(string message)

@@ -24,6 +24,8 @@ namespace MIVONEX.Common.Utilities.Exceptions
             StreamingContext context)
             : base(info, context)
         {
+            Error = info.GetString("Error");
+            ErrorDescription = info.GetString("ErrorDescription");
         }
 
         public MIVONEXUnauthorizedException(string error, string errorDescription)
