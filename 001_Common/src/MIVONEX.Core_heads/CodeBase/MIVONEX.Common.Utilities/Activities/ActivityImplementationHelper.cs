@@ -374,7 +374,8 @@ namespace MIVONEX.Common.Utilities.Activities
                 ActivityImplementationHelper helper = (ActivityImplementationHelper)newDomain.CreateInstanceAndUnwrap(assmName, thisType);
                 helper.BinPath = activityBinPath; //assign the same bin path as parent
                 var returnValue = helper.LoadEDAStreamDescription(activityInstance, configItem);
-                returnValue.CopyTo(memoryStram);
+                returnValue?.CopyTo(memoryStram);
+                memoryStram.Position = 0;
                 AppDomain.Unload(newDomain);
             }
             catch
