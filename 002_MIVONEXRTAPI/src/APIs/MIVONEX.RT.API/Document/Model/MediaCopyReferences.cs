@@ -134,6 +134,8 @@ namespace MIVONEX.RT.API.Document.Model
                 var file = item.Value.Copy;
                 var memstream = new MemoryStream();
 
+                if (item.Value.SourceMedia.MediaStream.CanSeek)
+                    item.Value.SourceMedia.MediaStream.Position = 0L;
                 item.Value.SourceMedia.MediaStream.CopyTo(memstream);
                 memstream.Position = 0L;
                 var storageTag = file.GetStorageTag();
