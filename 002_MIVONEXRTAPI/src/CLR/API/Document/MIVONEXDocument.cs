@@ -483,7 +483,7 @@ namespace MIVONEX.RT.API.Document
                     var newField = new MIVONEXField(this, newFieldDef);
                     this.internalFields.Add(newField);
                     NotifyModification(this, $"{nameof(internalFields)}", newField, ModificationType.ItemAdded);
-                    TrackModifications(newFieldDef);
+                    TrackModifications(newField);
                 }
             }
         }
@@ -517,7 +517,9 @@ namespace MIVONEX.RT.API.Document
                 var table = this.internalTables.FirstOrDefault(t => t.isSameTableDefinition(newTable));
                 if (table == null)
                 {
-                    this.internalTables.Add(new MIVONEXTable(this, newTable));
+                    table = new MIVONEXTable(this, newTable);
+                    this.internalTables.Add(table);
+                    TrackModifications(table);
                 }
             }
         }
@@ -559,7 +561,7 @@ namespace MIVONEX.RT.API.Document
                     MIVONEXColumnDefinition def = new MIVONEXColumnDefinition(newColumnDef.Name, newColumnDef.ColumnType);
                     table.internalColumnDefinition.Add(def);
                     NotifyModification(table, $"{nameof(table.internalColumnDefinition)}", def, ModificationType.ItemAdded);
-                    TrackModifications(newColumnDef);
+                    TrackModifications(def);
                 }
             }
 
@@ -1561,9 +1563,9 @@ namespace MIVONEX.RT.API.Document
             }
 
             MIVONEXDocument currentDoc = destinationDocument;
-            while (currentDoc.ParentDocument != null)
+            while (currentDoc != null)
             {
-                if (currentDoc.ParentDocument.ID == childToMove.ID)
+                if (currentDoc.ID == childToMove.ID)
                 {
                     throw new InvalidOperationException("The destination document cannot be in the subtree of the moved child document.");
                 }
