@@ -312,8 +312,18 @@ namespace MIVONEX.RT.API.Document.Model {
 				}
 				return retArr;
 			} else {
-				var instance = Activator.CreateInstance(t) as IList;
-				AddItemsToList(instance, reader, serializer);
+				var instance = Activator.CreateInstance(t);
+				var instanceList = instance as IList;
+				if (instanceList != null) {
+					AddItemsToList(instanceList, reader, serializer);
+					return instance;
+				}
+				List<object> readItems = new List<object>();
+				AddItemsToList(readItems, reader, serializer);
+				var addMethod = t.GetMethod("Add");
+				foreach (var readItem in readItems) {
+					addMethod.Invoke(instance, new object[] { readItem });
+				}
 				return instance;
 			}
 		}
@@ -326,7 +336,7 @@ namespace MIVONEX.RT.API.Document.Model {
 			reader.ReadStartElement();
 			if (reader.IsStartElement()) { //there were items inside the list
 				do {
-					if (reader.MoveToAttribute("delay")) {
+					if (reader.MoveToAttribute("delay") && reader.GetAttribute("external") != null) {
 						var child = Activator.CreateInstance(TypesRegistry.TypeFromCache(reader.Value)) as ModelObject;
 						//Check delay result from external to see if the value is true and the loaded is still false (initial state)
 						child.DelayLoad = true;
@@ -558,6 +568,7 @@ namespace MIVONEX.RT.API.Document.Model {
 			reader.ReadStartElement();
 
 			HandleStartElement(reader, _properties, model, serializer, tProps);
+			refPropValues = tProps;
 
 			if (model.Version != serializer.XmlVersion) {
 				serializer.XmlVersion = model.Version;
