@@ -262,11 +262,16 @@ namespace MIVONEX.RT.API.Document
             var imageLoc = dtoLocation as DtoImageBasedLocation;
             if (imageLoc != null)
             {
-                return new MIVONEXImageBasedLocation(imageLoc.MediaID, imageLoc.PageIndex.Value, convertRectangle(imageLoc.Rectangles.FirstOrDefault()))
+                var newImageLoc = new MIVONEXImageBasedLocation(imageLoc.MediaID, imageLoc.PageIndex.Value, convertRectangle(imageLoc.Rectangles.FirstOrDefault()))
                 {
                     XRes = imageLoc.XRes,
                     YRes = imageLoc.YRes,
                 };
+                foreach (var dtoRectangle in imageLoc.Rectangles.Skip(1))
+                {
+                    newImageLoc.internalAllCoordinates.Add(convertRectangle(dtoRectangle));
+                }
+                return newImageLoc;
             }
 
             var timeLoc = dtoLocation as DtoTimeBasedLocation;

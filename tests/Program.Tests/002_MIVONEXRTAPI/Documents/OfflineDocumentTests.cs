@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using MIVONEX.Common.DTO;
+using MIVONEX.Common.DTO.Document;
 using MIVONEX.RT.API.Document;
 using MIVONEX.RT.API.Document.Conversion;
 using MIVONEX.RT.API.Document.Factories;
@@ -122,6 +123,7 @@ namespace Program.Tests.RtApi.Documents
             Assert.Same(child, doc.ChildDocuments[1]);
             doc.MoveChildDocumentTo(child, doc.ChildDocuments[0], 0);
             Assert.Same(child, doc.ChildDocuments[0].ChildDocuments[0]);
+            Assert.Throws<InvalidOperationException>(() => doc.MoveChildDocumentTo(child, child, 0));
             doc.DeleteChildDocument(0);
             Assert.Empty(doc.ChildDocuments);
 
@@ -135,6 +137,18 @@ namespace Program.Tests.RtApi.Documents
             doc.Save();
             Assert.False(doc.IsModified);
             Assert.Equal("ACME", doc.IndexFields[0].FieldValue.Get());
+            doc.IndexFields[2].FieldValue.Set("Corner shop");
+            Assert.True(doc.IsModified);
+        }
+
+        [Fact]
+        public void CopiedPageKeepsItsMediaWhenTheSourceMediaIsReplaced()
+        {
+            var doc = CreateInvoice(Api());
+            var copy = doc.CopyPage(0);
+            new StreamReader(doc.Media[0].MediaStream).ReadToEnd();
+            doc.Media[0].MediaStream = new MemoryStream(Encoding.UTF8.GetBytes("rescanned"));
+            Assert.Equal("page one", new StreamReader(copy.DefaultMedia.MediaStream).ReadToEnd());
         }
 
         [Fact]
@@ -192,6 +206,10 @@ namespace Program.Tests.RtApi.Documents
             dto.IndexFields[4].FieldValue.TypedValue = dto.IndexFields[4].FieldValue.Text = "not a date";
             dto.Tables[0].Rows[0].Cells[1].CellValue.TypedValue = dto.Tables[0].Rows[0].Cells[1].CellValue.Text = "many";
             dto.Tables[1].Rows.Clear();
+            var location = new DtoImageBasedLocation { Type = "MIVONEXImageBasedLocation", MediaID = doc.Media[0].ID, PageIndex = 0 };
+            location.Rectangles.Add(new DtoRectangle { Left = 10, Top = 20, Width = 30, Height = 8 });
+            location.Rectangles.Add(new DtoRectangle { Left = 10, Top = 30, Width = 50, Height = 8 });
+            dto.IndexFields[0].Location = location;
             dto.CustomValues.Clear();
 
             DocumentConverting.SynchronizeDocument(doc, dto);
@@ -201,6 +219,7 @@ namespace Program.Tests.RtApi.Documents
             Assert.Equal("edited", doc.Name);
             Assert.Equal(new[] { "Globex", Values[4] }, new[] { doc.IndexFields[0], doc.IndexFields[4] }.Select(f => f.FieldValue.Get()));
             Assert.Equal(40, doc.Tables[0].Rows[0].Cells[1].CellValue.Get());
+            Assert.Equal(new[] { 20, 30 }, ((MIVONEXImageBasedLocation)doc.IndexFields[0].Location).AllCoordinates.Select(r => r.Top));
             Assert.Empty(doc.Tables[1].Rows);
             Assert.Empty(doc.CustomValues);
         }
