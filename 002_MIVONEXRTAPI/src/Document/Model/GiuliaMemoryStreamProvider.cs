@@ -464,7 +464,7 @@ namespace MIVONEX.RT.API.Document.Model
             // dl doc
             var downloadResult = ServiceCommunicator.LoadStreamsAll(storageTag, docLoadingConfig);
 
-            if (SupportedEndpointVersion < downloadResult.EndpointVersion)
+            if (downloadResult.EndpointVersion < SupportedEndpointVersion)
                 throw new NotSupportedException("The document service endpoint is not supported. It needs to support at least version " + SupportedEndpointVersion + ".");
 
             // Read all included multipart streamss as they arrive, add them to the cache and find the rootstream for ourselves
