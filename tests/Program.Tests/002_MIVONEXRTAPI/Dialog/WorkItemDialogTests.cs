@@ -50,6 +50,16 @@ namespace Program.Tests.RtApi
         }
 
         [Fact]
+        public void FilterOpensWhenNoLoadedProcessMatchesTheSettings()
+        {
+            var factory = _server.CreateFactory();
+            var configuration = factory.CreateConfigurationService();
+
+            Assert.Null(new FilterViewModel(new WorkItemSelectionDialogSettings { ConfigurationLayer = configuration, ActivityTypeID = 99 }, factory.CreateSearchService()).SelectedActivityInstance);
+            Assert.Null(new FilterViewModel(new WorkItemSelectionDialogSettings { ConfigurationLayer = configuration, ProcessID = 99 }, factory.CreateSearchService()).SelectedProcess);
+        }
+
+        [Fact]
         public void FixedActivityIsLoadedPageByPage()
         {
             var factory = _server.CreateFactory();

@@ -116,7 +116,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                 {
                     _selectedProcess = value;
 
-                    SelectedActivityInstance = _selectedProcess.AvailableActivities.First();
+                    SelectedActivityInstance = _selectedProcess != null ? _selectedProcess.AvailableActivities.FirstOrDefault() : null;
 
                     OnPropertyChanged(() => SelectedProcess);
                 }
@@ -522,13 +522,13 @@ namespace MIVONEX.RT.API.Activity.ViewModels
 
                 if (_settings.ActivityInstanceID > 0)
                 {
-                    SelectedActivityInstance = SelectedProcess.AvailableActivities.FirstOrDefault(a => a.ActivityInstanceID == _settings.ActivityInstanceID);
+                    SelectedActivityInstance = SelectedProcess?.AvailableActivities.FirstOrDefault(a => a.ActivityInstanceID == _settings.ActivityInstanceID);
                     IsActivityInstanceFilteringEnabled = false;
                     IsProcessFilteringEnabled = false;
                 }
                 else
                 {
-                    SelectedActivityInstance = SelectedProcess.AvailableActivities.FirstOrDefault();
+                    SelectedActivityInstance = SelectedProcess?.AvailableActivities.FirstOrDefault();
                     IsActivityInstanceFilteringEnabled = true;
                 }
             }
