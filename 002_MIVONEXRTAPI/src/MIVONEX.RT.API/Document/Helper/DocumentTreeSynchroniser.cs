@@ -61,7 +61,7 @@ namespace MIVONEX.RT.API.Document.Helper
             treeItem.ParentDocumentID = doc.ParentDocument != null ? doc.ParentDocument.ID : Guid.Empty;
             foreach (var child in doc.ChildDocuments)
             {
-                DtoDocumentTreeItem subItem = new DtoDocumentTreeItem();
+                DtoDocumentTreeItem subItem = new DtoDocumentTreeItem { DocumentID = child.GetDocumentIDSafe(), ParentDocumentID = doc.ID };
                 treeItem.ChildDocuments.Add(subItem);
                 if (child.IsLoaded == true)
                 {
