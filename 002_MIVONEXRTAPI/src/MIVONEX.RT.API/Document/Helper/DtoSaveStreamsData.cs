@@ -75,8 +75,10 @@ namespace MIVONEX.RT.API.Document.Helper
                     foreach (var item in current)
                     {
                         res.Add(new KeyValuePair<string, Stream>(item, documentsToSave[item].stream));
-                        parents.Remove(documentsToSave[item].parentId);
+                        var parentId = documentsToSave[item].parentId;
                         documentsToSave.Remove(item);
+                        if (!documentsToSave.Values.Any(d => d.parentId == parentId))
+                            parents.Remove(parentId);
                     }
                 }
                 res.Reverse();
