@@ -372,7 +372,10 @@ namespace MIVONEX.RT.API.Document
                     var converted = GetValue<Object>("ConvertedValue");
 
                     //set
-                    this.SetFieldValue(converted);
+                    if (converted != null)
+                    {
+                        this.SetFieldValue(converted);
+                    }
 
                     RemoveValue("ConvertedValue");
 
