@@ -301,6 +301,16 @@ namespace MIVONEX.RT.API.Document
                     {
                         RemoveValue("ConvertedValue");
                         IsConverted = false;
+                        if (owner is MIVONEXField indexedField && indexedField.IsIndexed)
+                        {
+                            var oldIndexValue = indexedField.Document.DocumentIndex.FirstOrDefault(i => i.IndexName == indexedField.FieldName);
+                            if (oldIndexValue == null)
+                            {
+                                oldIndexValue = new DtoDocumentIndex() { DataType = indexedField.FieldType, IndexName = indexedField.FieldName };
+                                indexedField.Document.DocumentIndex.Add(oldIndexValue);
+                            }
+                            oldIndexValue.IndexValue = string.Empty;
+                        }
                     }
                     return;
                 }

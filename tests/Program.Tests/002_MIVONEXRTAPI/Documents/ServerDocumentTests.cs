@@ -190,6 +190,10 @@ namespace Program.Tests.RtApi.Documents
                 reloaded.IndexFields[1].FieldValue.Set(150m);
                 reloaded.Save();
                 Assert.Equal(new[] { tag + "-1", "150" }, search.GetIndexValuesForDocument(small.ID).Select(i => i.IndexValue));
+
+                reloaded.IndexFields[0].FieldValue.Unset();
+                reloaded.Save();
+                Assert.Empty(search.PerformSearch(new[] { first }));
             }));
         }
     }
