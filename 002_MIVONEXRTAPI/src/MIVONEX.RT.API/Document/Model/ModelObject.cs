@@ -475,7 +475,7 @@ namespace MIVONEX.RT.API.Document.Model
                     Properties[keys[i]].Type,
                     false,
                     Serializer,
-                    Properties[keys[i]].Converter);
+                    converter);
                 if (tag != null)
                 {
                     Properties[keys[i]].Tag = tag;
