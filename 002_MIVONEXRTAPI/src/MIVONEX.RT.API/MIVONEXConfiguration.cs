@@ -123,7 +123,7 @@ namespace MIVONEX.RT.API
 
             var containsKey = false;
             var foundEntry = false;
-            if (_cachedData.CachedProcessActivities.ContainsKey(process.ProcessID))
+            if (!restrictByUser && _cachedData.CachedProcessActivities.ContainsKey(process.ProcessID))
             {
                 containsKey = true;
                 foundEntry = _cachedData.CachedProcessActivities.TryGetValue(process.ProcessID, out activityInstances);
@@ -134,7 +134,7 @@ namespace MIVONEX.RT.API
                 activityInstances = new List<DtoActivityInstanceInfo>(_configService.LoadActivityInstancesInfo(process.ProcessID.ToString(), restrictByUser.ToString()));
             }
 
-            if (!containsKey && activityInstances != null)
+            if (!containsKey && !restrictByUser && activityInstances != null)
                 _cachedData.CachedProcessActivities.TryAdd(process.ProcessID, activityInstances);
 
             return new ReadOnlyCollection<DtoActivityInstanceInfo>(activityInstances);
