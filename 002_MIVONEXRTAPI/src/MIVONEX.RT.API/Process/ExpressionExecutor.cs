@@ -111,7 +111,6 @@ namespace MIVONEX.RT.API.Process
 		[SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "any failure within jsEngine should fail the expression")]
 		public bool EvaluateExpression(MIVONEXDocument rootDocument, string expression)
 		{
-			expression = expression.ToLowerInvariant();
 			try {
 				var s = ExpressionParser.CreateEvaluationExpression(expression.Replace("\\", "\\\\"));
 				// call the jscript eval function.

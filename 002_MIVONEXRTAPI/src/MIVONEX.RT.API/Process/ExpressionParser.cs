@@ -75,9 +75,27 @@ namespace MIVONEX.RT.API.Process
         private static string[] _logicalOperators = new string[] { AND_OPERATOR, OR_OPERATOR};
         private static string[] _replacedLogicalOperators = new string[] { LOGICAL_END, LOGICAL_OR };
 
+        private static string lowerOutsidePatterns(string expression)
+        {
+            char[] chars = expression.ToCharArray();
+            bool isLiteral = false;
+            bool isPattern = false;
+            for (int i = 0; i < chars.Length; i++)
+            {
+                if (chars[i] == '"')
+                {
+                    isLiteral = !isLiteral;
+                    isPattern = isLiteral && new string(chars, 0, i).TrimEnd().EndsWith(MATCHES_OPERATOR.TrimEnd());
+                }
+                else if (!isPattern)
+                    chars[i] = char.ToLowerInvariant(chars[i]);
+            }
+            return new string(chars);
+        }
+
         public static string CreateEvaluationExpression(string filterExpression)
         {
-            filterExpression = filterExpression.ToLowerInvariant();
+            filterExpression = lowerOutsidePatterns(filterExpression);
             string err = string.Empty;
             filterExpression = fixLogicalOperators(filterExpression, ref err);
             filterExpression = fixExpressions(filterExpression, ref err);

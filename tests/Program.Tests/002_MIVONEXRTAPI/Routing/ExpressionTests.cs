@@ -59,6 +59,7 @@ namespace Program.Tests.RtApi.Routing
             Assert.True(executor.EvaluateExpression(document, "fieldexists[Amount] and customvalue[Source] == \"scan\" and childcount == 1"));
             Assert.True(executor.EvaluateExpression(document, "isboolfieldtrue[Approved] and documenttypename == \"invoice\""));
             Assert.False(executor.EvaluateExpression(document, "fieldexists[Missing] or customvalueexists[Priority]"));
+            Assert.True(executor.EvaluateExpression(document, "field[Vendor] matches \"^\\D+$\""));
         }
 
         [Fact]
