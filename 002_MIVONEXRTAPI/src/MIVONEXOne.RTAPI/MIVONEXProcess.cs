@@ -830,7 +830,7 @@ namespace MIVONEX.RT.API
                 return nextActivity; //When evaluating parallel flows, only check the filter once the merger point is reached. 
             }
 
-            if (string.IsNullOrWhiteSpace(process.ActivityFilter) || _expressionExecution.EvaluateExpression(rootDocument, process.ActivityFilter))
+            if (process == null || string.IsNullOrWhiteSpace(process.ActivityFilter) || _expressionExecution.EvaluateExpression(rootDocument, process.ActivityFilter))
             {
                 return nextActivity;
             }
