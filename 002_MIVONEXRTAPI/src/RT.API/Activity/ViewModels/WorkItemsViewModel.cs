@@ -224,6 +224,13 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                                                                    System.Windows.MessageBoxImage.Asterisk);
                     }
                 }
+                catch (Exception ex)
+                {
+                    AvailableWorkItemsViewModel.showMessageBox(ex.Message,
+                                                               Resources.MessageBox_Caption_Warning,
+                                                               System.Windows.MessageBoxButton.OK,
+                                                               System.Windows.MessageBoxImage.Error);
+                }
                 finally
                 {
                     this.IsLoading = false;
