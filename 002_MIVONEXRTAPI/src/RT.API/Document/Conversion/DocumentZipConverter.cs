@@ -87,7 +87,7 @@ namespace MIVONEX.RT.API.Document.Conversion
 
         private static string EnsureExtensionHasDot(string mediaExtension)
         {
-            mediaExtension = mediaExtension.Trim();
+            mediaExtension = (mediaExtension ?? string.Empty).Trim();
             if (string.IsNullOrEmpty(mediaExtension) || mediaExtension.StartsWith("."))
             {
                 return mediaExtension;
