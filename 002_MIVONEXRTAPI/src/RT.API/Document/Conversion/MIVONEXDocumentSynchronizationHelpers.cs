@@ -62,7 +62,10 @@ namespace MIVONEX.RT.API.Document.Conversion
         {
             if (dtoExtension.Extension is JObject jObject)
             {
-                return jObject.ToObject(Type.GetType(dtoExtension.TypeName)) as MIVONEXExtensionBase;
+                Type extensionType = Type.GetType(dtoExtension.TypeName);
+                if (extensionType == null || !typeof(MIVONEXExtensionBase).IsAssignableFrom(extensionType))
+                    return null;
+                return jObject.ToObject(extensionType) as MIVONEXExtensionBase;
             }
             return dtoExtension.Extension as MIVONEXExtensionBase;
         }
