@@ -118,6 +118,11 @@ namespace MIVONEX.RT.API.Document
         if(other.ColumnDefinitions.FirstOrDefault(c=>c.Name.Equals(internalColumn.Name, StringComparison.InvariantCultureIgnoreCase) && c.ColumnType == internalColumn.ColumnType) == null)
           return false;
       }
+      foreach (MIVONEXColumnDefinition otherColumn in other.ColumnDefinitions.Where( c=> c.IsDynamic == false))
+      {
+        if(this.ColumnDefinitions.FirstOrDefault(c=>c.Name.Equals(otherColumn.Name, StringComparison.InvariantCultureIgnoreCase) && c.ColumnType == otherColumn.ColumnType) == null)
+          return false;
+      }
       return true;
     }
   }
