@@ -248,7 +248,7 @@ namespace MIVONEX.RT.API.Document
             if (CapturedLocation != null) { TrackModifications(CapturedLocation); }
             if (CellValue != null) { TrackModifications(CellValue); }
 
-            CellValue.owner = this;
+            if (CellValue != null) { CellValue.owner = this; }
             upgradeFrom2To3();
         }
 
@@ -260,7 +260,7 @@ namespace MIVONEX.RT.API.Document
                 if (Properties.ContainsKey("ConvertedValue"))
                 {
                     object convertedValue = GetValue<object>("ConvertedValue");
-                    SetCellValue(convertedValue);
+                    if (convertedValue != null) { SetCellValue(convertedValue); }
                     RemoveValue("ConvertedValue");
                     if (Properties.ContainsKey("IsConverted"))
                     {
@@ -284,6 +284,9 @@ namespace MIVONEX.RT.API.Document
             switch (CellType)
             {
                 case DtoMIVONEXDataType.MIVONEXObject:
+                    CellValue.SetText(text);
+                    break;
+
                 case DtoMIVONEXDataType.MIVONEXString:
                     CellValue.Set((string)value,text);
                     break;
