@@ -324,7 +324,7 @@ namespace MIVONEX.RT.API.Document.Conversion
 
             foreach (var page in mivonexDocument.Pages)
             {
-                if (dtoDocument.Pages.FirstOrDefault(d => d.ID == page.ID) == null)
+                if (dtoDocument.Pages == null || dtoDocument.Pages.FirstOrDefault(d => d.ID == page.ID) == null)
                 {
                     pagesToDelete.Add(page);
                 }
@@ -424,7 +424,7 @@ namespace MIVONEX.RT.API.Document.Conversion
 
             foreach (var mivonexPageLocation in mivonexPage.internalPageLocations)
             {
-                if (dtoPage.PageLocations.FirstOrDefault(l => l.MediaID == mivonexPageLocation.MediaId) == null)
+                if (dtoPage.PageLocations == null || dtoPage.PageLocations.FirstOrDefault(l => l.MediaID == mivonexPageLocation.MediaId) == null)
                 {
                     pageLocationsToDelete.Add(mivonexPageLocation);
                 }
