@@ -409,7 +409,16 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             }
 
             byte[] tocLength = new byte[Convert.ToInt32(httpResponse.Headers.GetValues("mivonex-toc-length").First())];
-            stream.Read(tocLength, 0, tocLength.Length);
+            int tocRead = 0;
+            while (tocRead < tocLength.Length)
+            {
+                int chunk = stream.Read(tocLength, tocRead, tocLength.Length - tocRead);
+                if (chunk == 0)
+                {
+                    break;
+                }
+                tocRead += chunk;
+            }
 
             streamsData = JsonConvert.DeserializeObject<List<DocumentStreamData>>(Encoding.UTF8.GetString(tocLength));
             for (int i = 0; i < streamsData.Count; i++)
