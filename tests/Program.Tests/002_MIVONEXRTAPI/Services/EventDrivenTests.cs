@@ -88,5 +88,16 @@ namespace Program.Tests.RtApi
                 .StoreEventStreamAsync(new DtoEventDrivenStreamPayload(new MemoryStream(Encoding.UTF8.GetBytes("result")), workItem, "done")).Result;
             Assert.Equal("result", Read(_eventDriven.GetEventStreamAsync(stored.ID).Result));
         }
+
+        [Fact]
+        public void AStreamReadFromTheServerIsSentOnAndStored()
+        {
+            var initializer = new DtoActivityInstanceInfo { ActivityInstanceID = 21 };
+            var sent = _eventDriven.SendToActivityAsync(initializer, new MemoryStream(Encoding.UTF8.GetBytes("package"))).Result;
+            var forwarded = _eventDriven.SendToActivityAsync(initializer, _eventDriven.GetEventStreamAsync(sent.RelatedStream).Result).Result;
+            var workItem = _process.GetWorkItemData(forwarded.WorkItemID);
+            var stored = _eventDriven.StoreEventStreamAsync(new DtoEventDrivenStreamPayload(_eventDriven.GetEventStreamAsync(forwarded.RelatedStream).Result, workItem, "done")).Result;
+            Assert.Equal("package", Read(_eventDriven.GetEventStreamAsync(stored.ID).Result));
+        }
     }
 }

@@ -78,14 +78,16 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         public async Task<DtoEventDrivenNotification> SendToActivityAsync(DtoActivitySelector selector, Stream streamData)
         {
             var req = new HttpRequestMessage(HttpMethod.Post, EventDrivenService.StreamServicePath + ToQuery(selector));
+            bool streamSent = false;
             return await _processSvcHttpClient.SendAsync<DtoEventDrivenNotification>(req,
                 () =>
                 {
-                    if (!streamData.CanSeek && streamData.Position != 0)
+                    if (!streamData.CanSeek && streamSent)
                     {
                         throw new InvalidOperationException($"Rewinding the stream to send to an activity is not possible. {new {activity = selector.ActivityName, streamPos = streamData.CanSeek}}");
                     }
-                    streamData.Position = 0;
+                    streamSent = true;
+                    if (streamData.CanSeek) streamData.Position = 0;
                     return new StreamContent(new NonDisposableStream(streamData))
                     {
                         Headers = { ContentType = new MediaTypeHeaderValue("application/octet-stream") }
@@ -97,14 +99,16 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         public async Task<DtoEventDrivenNotification> SendToActivityAsync(DtoActivityInstanceInfo activityInstance, Stream streamData)
         {
             var req = new HttpRequestMessage(HttpMethod.Post, $"{StreamServicePath}?activityInstanceId={activityInstance.ActivityInstanceID}");
+            bool streamSent = false;
             return await _processSvcHttpClient.SendAsync<DtoEventDrivenNotification>(req,
                 () =>
                 {
-                    if (!streamData.CanSeek && streamData.Position != 0)
+                    if (!streamData.CanSeek && streamSent)
                     {
                         throw new InvalidOperationException($"Rewinding the stream to send to an activity is not possible. {new {activity = activityInstance.ActivityInstanceID, streamPos = streamData.CanSeek}}");
                     }
-                    streamData.Position = 0;
+                    streamSent = true;
+                    if (streamData.CanSeek) streamData.Position = 0;
                     return new StreamContent(new NonDisposableStream(streamData))
                     {
                         Headers = { ContentType = new MediaTypeHeaderValue("application/octet-stream") }
@@ -132,15 +136,17 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             };
             var req = new HttpRequestMessage(HttpMethod.Post, $"{StreamServicePath}/workitems/{dto.WorkItemIdentifier}");
             req.Headers.Add("eventDrivenStreamContent", Newtonsoft.Json.JsonConvert.SerializeObject(streamData));
+            bool streamSent = false;
 
             return await _processSvcHttpClient.SendAsync<DtoEventDrivenStreamInfo>(req,
                 () =>
                 {
-                    if (!dto.Data.CanSeek && dto.Data.Position != 0)
+                    if (!dto.Data.CanSeek && streamSent)
                     {
                         throw new InvalidOperationException($"Rewinding this stream to store it for a workitem is not possible. {new {workitem = dto.WorkItemIdentifier, streamPos = dto.Data.CanSeek}}");
                     }
-                    dto.Data.Position = 0;
+                    streamSent = true;
+                    if (dto.Data.CanSeek) dto.Data.Position = 0;
                     return new StreamContent(new NonDisposableStream(dto.Data))
                     {
                         Headers = { ContentType = new MediaTypeHeaderValue("application/octet-stream") }
