@@ -193,6 +193,27 @@ namespace Program.Tests.RtApi.Documents
         }
 
         [Fact]
+        public void PackageWithoutStructureNamesChildrenAndZipsMediaWithoutExtension()
+        {
+            var api = Api();
+            var doc = CreateInvoice(api);
+            doc.ChildDocuments[0].Name = "child 1";
+            var media = new MIVONEXMediaBuilder().CreateMedia("photo", null, api.CreateMediaTypeService().GetMediaType("Text"))
+                .WithStream(new MemoryStream(Encoding.UTF8.GetBytes("no extension"))).UseCopyOfStream().Finish();
+            doc.Pages[0].AppendMedia(media);
+            var package = api.CreateDocumentConverter().ConvertToDtoDocumentPackage(doc, new ExportPackageConversionOptions
+            {
+                LoadMediaStreams = true, WithDocumentStructure = false, BaseUri = new Uri("http://localhost/docs")
+            });
+            Assert.Equal("child 1", package.Document.ChildDocuments.Single().DocumentName);
+
+            var zip = new MemoryStream();
+            DocumentApiFactory.CreateZipConverter().CreateDocumentZip(zip, package);
+            zip.Position = 0;
+            Assert.Equal("no extension", new StreamReader(DocumentApiFactory.CreateZipConverter().LoadDocumentZip(zip).Media[media.ID]).ReadToEnd());
+        }
+
+        [Fact]
         public void DtoEditsAreAppliedAndFailedConversionsReported()
         {
             var api = Api();

@@ -228,7 +228,7 @@ namespace MIVONEX.RT.API.Document.Conversion
                         childDocToAdd = new DtoDocument()
                         {
                             ID = childDto.ID,
-                            DocumentName = childDto.DocumentName,
+                            DocumentName = child.Name,
                             OwnerWorkItemID = mivonexDocument.WorkItem.WorkItemID,
                             IsLoaded = false
                         };
