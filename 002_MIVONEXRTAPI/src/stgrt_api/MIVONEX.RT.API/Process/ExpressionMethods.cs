@@ -49,7 +49,7 @@ namespace MIVONEX.RT.API.Process
 				return false;
 			}
 			try {
-				return Regex.IsMatch(value.ToString().ToLowerInvariant(), regularExpression.ToString().ToLowerInvariant(), RegexOptions.IgnoreCase);
+				return Regex.IsMatch(value.ToString().ToLowerInvariant(), regularExpression.ToString(), RegexOptions.IgnoreCase);
 			}
 			catch {
 				return false;
