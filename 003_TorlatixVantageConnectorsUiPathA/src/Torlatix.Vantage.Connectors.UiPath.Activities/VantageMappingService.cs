@@ -77,7 +77,7 @@ namespace Torlatix.Vantage.Connectors.UiPath.Activities
             {
                 _log.WriteTrace("Mapping doesn't set.");
             }
-            else
+            else if (_skillDocument != null)
             {
                 _log.WriteTrace("Trying mapping using work item results...");
                 var mappedFields = new Dictionary<string, string>();
