@@ -233,6 +233,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
 
             DtoWorkItemData workItem = null;
             ResultHolder results = new ResultHolder();
+            bool resultRead = false;
  
             try
             {
@@ -289,6 +290,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
 
                     results.Document = document;
                     results.Files = pairs;
+                    resultRead = true;
 
                 }
             }
@@ -300,7 +302,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
             finally
             {
                 //without it Vantage server will return outdated stuff next time
-                if (workItem != null)
+                if (workItem != null && resultRead)
                     foreach (var oldNotification in await _eda.GetPendingNotificationsAsync(workItem))
                     {
                         logger?.WriteTrace(string.Format("Deleting notification {0}:{1}",oldNotification.ID, oldNotification.Message));

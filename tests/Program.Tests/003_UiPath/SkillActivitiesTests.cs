@@ -143,11 +143,14 @@ namespace Program.Tests.UiPath
         [Fact]
         public void MapSkillResultsReportsUnsetAndDuplicateMappings()
         {
-            var pending = Run(new VantageMappingService(), SkillInputs(("WorkItemId", Activate())));
+            var id = Activate();
+            var pending = Run(new VantageMappingService(), SkillInputs(("WorkItemId", id)));
             Assert.Empty((IEnumerable<KeyValuePair<string, byte[]>>)pending["OutputFiles"]);
             Assert.Null(pending["SkillResult"]);
+            var status = (WorkItemNotificationInfo)Run(new VantageMessagingService(), Inputs(("WorkItemId", id)))["WorkItemInformation"];
+            Assert.Equal("Receive", status.Notifications.Single().ActivityInfo.ActivityInstanceName);
 
-            var id = Activate();
+            id = Activate();
             Respond(id, Invoice("INV-8", "12.5"));
             var log = new StringWriter();
             Trace.Listeners.Add(new TextWriterTraceListener(log, "WorkflowLogging"));
