@@ -18,12 +18,22 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure
             DocumentLevel documentLevel = DocumentLevel.RootAndChildren)
         {
             IList<KeyValuePair<string, Stream>> listForArchieving = new List<KeyValuePair<string, Stream>>();
-            foreach (var keyValuePair in source)
+            try
             {
-                listForArchieving.Add(new KeyValuePair<string, Stream>(keyValuePair.Key, File.OpenRead(keyValuePair.Value)));
-            }
+                foreach (var keyValuePair in source)
+                {
+                    listForArchieving.Add(new KeyValuePair<string, Stream>(keyValuePair.Key, File.OpenRead(keyValuePair.Value)));
+                }
 
-            return Zip(listForArchieving, documentLevel);
+                return Zip(listForArchieving, documentLevel);
+            }
+            finally
+            {
+                foreach (var pair in listForArchieving)
+                {
+                    pair.Value.Dispose();
+                }
+            }
         }
 
         public static Stream Zip(
