@@ -44,7 +44,7 @@ namespace MIVONEX.Common.DTO
                     continue;
                 }
 
-                if (attrs.SingleOrDefault(x => x is KeyAttribute || x is IgnoreAttribute) != null)
+                if (attrs.Any(x => x is KeyAttribute || x is IgnoreAttribute))
                 {
                     continue;
                 }
