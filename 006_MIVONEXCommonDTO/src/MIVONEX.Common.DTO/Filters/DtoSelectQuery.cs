@@ -80,7 +80,7 @@ namespace MIVONEX.Common.DTO
                 queryableData = setOrdering(queryableData);
             }
 
-            foreach (var filter in this.FilterData)
+            foreach (var filter in this.FilterData ?? Enumerable.Empty<DtoFilterData<T>>())
             {
                 queryableData = filter.GetQueryable(queryableData);
             }
