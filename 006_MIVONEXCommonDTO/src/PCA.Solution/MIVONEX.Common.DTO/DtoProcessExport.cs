@@ -45,6 +45,7 @@ namespace MIVONEX.Common.DTO
                 ParentProcessID = ParentProcessID,
                 ProcessThumbnail = ProcessThumbnail,
                 ProcessType = ProcessType,
+                Priority = Priority,
                 ProcessTime = ProcessTime,
                 WarnPeriod = WarnPeriod,
                 LastEditTime = LastEditTime,
@@ -53,7 +54,8 @@ namespace MIVONEX.Common.DTO
                 OwnerProjectName = OwnerProjectName,
                 OwnerClientName = OwnerClientName,
                 ProcessVersionMajor = ProcessVersionMajor,
-                ProcessVersionMinor = ProcessVersionMinor
+                ProcessVersionMinor = ProcessVersionMinor,
+                DefaultDocumentStorage = DefaultDocumentStorage
             };
         }
 
