@@ -97,16 +97,16 @@ namespace MIVONEX.Common.DTO.Search
         {
             var sb = new StringBuilder();
             if (!String.IsNullOrWhiteSpace(ClientName))
-                sb.Append("ClientName=" + ClientName + "&");
+                sb.Append("ClientName=" + Uri.EscapeDataString(ClientName) + "&");
 
             if (!String.IsNullOrWhiteSpace(ProjectName))
-                sb.Append("ProjectName=" + ProjectName + "&");
+                sb.Append("ProjectName=" + Uri.EscapeDataString(ProjectName) + "&");
 
             if (!String.IsNullOrWhiteSpace(ProcessName))
-                sb.Append("ProcessName=" + ProcessName + "&");
+                sb.Append("ProcessName=" + Uri.EscapeDataString(ProcessName) + "&");
 
             if (!String.IsNullOrWhiteSpace(ActivityName))
-                sb.Append("ActivityName=" + ActivityName + "&");
+                sb.Append("ActivityName=" + Uri.EscapeDataString(ActivityName) + "&");
 
 
             if (ActivityInstanceIdentifier != Guid.Empty)
