@@ -27,6 +27,10 @@ namespace Torlatix.Vantage.Connectors.UiPath.Activities.Designer.Extensions
             {
                 var startPos = text.IndexOf("{");
                 var endPos = text.LastIndexOf("}");
+                if (endPos <= startPos)
+                {
+                    return;
+                }
                 var items = Regex.Matches(text.Substring(startPos + 1, endPos - startPos - 1), @"{.*?}");
                 foreach (Match match in items)
                 {
