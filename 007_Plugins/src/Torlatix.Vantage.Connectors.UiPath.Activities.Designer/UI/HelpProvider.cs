@@ -30,6 +30,8 @@ namespace Torlatix.Vantage.Connectors.UiPath.Activities.Designer.UI
             {
                 var mentuitems = menu.Items.OfType<MenuItem>();
                 _origMenuitem = mentuitems.Where(s => s.Header.ToString().ToLower().StartsWith("help")).FirstOrDefault();
+                if (_origMenuitem == null)
+                    return;
                 _origCommand = _origMenuitem.Command;
             }
             _origMenuitem.Command = VantageHelpCommand;
