@@ -377,26 +377,26 @@ namespace MIVONEX.RT.API.Document
         }
         public static IList<DtoFailedConvertedValueUpdate> UpdateRow(this MIVONEXRow mivonexRow, DtoRow dtoRow)
         {
-            List<DtoFailedConvertedValueUpdate> fctvs = new List<DtoFailedConvertedValueUpdate>();
+            List<DtoFailedConvertedValueUpdate> failedUpdates = new List<DtoFailedConvertedValueUpdate>();
             mivonexRow.UpdateLocation(dtoRow);
             for (int i = 0; i < dtoRow.Cells.Count; i++)
             {
                      if (DocumentConvertingMethods.UpdateCell(dtoRow.Cells[i], mivonexRow.Cells[i]) == false)
                      {
-                        var fctv = new DtoFailedConvertedValueUpdate()
+                        var failedUpdate = new DtoFailedConvertedValueUpdate()
                         {
                             IsField = false,
                             Type = dtoRow.Cells[i].CellType,
                             Name = dtoRow.Cells[i].ColumnName,
                             Value = dtoRow.Cells[i].CellValue.Text
                         };
-                        fctvs.Add(fctv);
+                        failedUpdates.Add(failedUpdate);
                         dtoRow.Cells[i].CellValue.TypedValue = null;
                         dtoRow.Cells[i].CellValue.IsConverted = false;
                      }
             }
             mivonexRow.UpdateExtensions(dtoRow.CustomExtensions);
-            return fctvs;
+            return failedUpdates;
         }
 
         public static void UpdateExtensions(this MIVONEXCustomExtension extendableObject, IList<DtoCustomExtension> extensions)

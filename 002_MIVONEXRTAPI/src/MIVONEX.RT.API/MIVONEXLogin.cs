@@ -142,10 +142,10 @@ namespace MIVONEX.RT.API
                 ClientFactory.InternalDefault.GetAuthenticator().AuthenticationToken = null;
                 throw;
             }
-            catch (UnauthorizedAccessException nsgue)
+            catch (UnauthorizedAccessException ex)
 		    {
                 ClientFactory.InternalDefault.GetAuthenticator().AuthenticationToken = null;
-                throw new MIVONEXUnauthorizedException("An error occurred while trying to login. See inner exception for details.", nsgue);
+                throw new MIVONEXUnauthorizedException("An error occurred while trying to login. See inner exception for details.", ex);
             }
 		}
 

@@ -145,9 +145,9 @@ namespace Torlatix.Vantage.Connectors.UiPath.Activities
             {
                 filteredDocuments.Add(document);
             }
-            foreach (SkillDocument childDocuments in document.ChildDocuments)
+            foreach (SkillDocument childDocument in document.ChildDocuments)
             {
-                GetDocumentsByType(childDocuments, filteredDocuments, docType);
+                GetDocumentsByType(childDocument, filteredDocuments, docType);
             }
         }
 

@@ -322,8 +322,8 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
                     document.ProcessID = docDef.ProcessID;
                     foreach (IndexField indexField in document.IndexFields)
                     {
-                        var id = docDef.IndexFields.Where(s => s.Name == indexField.Name).FirstOrDefault();
-                        indexField.Type = id.Type;
+                        var definitionField = docDef.IndexFields.Where(s => s.Name == indexField.Name).FirstOrDefault();
+                        indexField.Type = definitionField.Type;
                     }
                 }
             }

@@ -319,8 +319,8 @@ namespace MIVONEX.RT.API.Document.Model
             _documentStreams.TryRemove(storageTag, out mediaStream);
 
             //Remove the mapping so that the mapping won't hold an inactive link
-            string idAsGuidFromTag;
-            _mediaStreamMappings.TryRemove(mediaId, out idAsGuidFromTag);
+            string removedStorageTag;
+            _mediaStreamMappings.TryRemove(mediaId, out removedStorageTag);
         }
 
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope", Justification = "streams will be disposed after usage")]

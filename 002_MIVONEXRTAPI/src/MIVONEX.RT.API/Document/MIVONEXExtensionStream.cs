@@ -227,37 +227,37 @@ namespace MIVONEX.RT.API.Document
         internal Stream copyStream()
         {
 
-            var msa = new MemoryStream();
+            var copy = new MemoryStream();
 
             try
             {
                 if (_extensionObject != null)
                 {
 
-                    _extensionObject.SerializeObject(_serializationType, _extensionObject.UseFileStreamStorage).CopyTo(msa);
+                    _extensionObject.SerializeObject(_serializationType, _extensionObject.UseFileStreamStorage).CopyTo(copy);
 
                 }
                 else
                 {
 
-                    ExtensionStream.CopyTo(msa);
+                    ExtensionStream.CopyTo(copy);
 
                     unloadExtStream(false);
                 }
 
-                msa.Position = 0;
+                copy.Position = 0;
             }
             catch (Exception)
             {
-                if (msa != null)
+                if (copy != null)
                 {
-                    msa.Dispose();
+                    copy.Dispose();
                 }
 
                 throw;
             }
 
-            return msa;
+            return copy;
         }
 
         /// <summary>
@@ -303,23 +303,23 @@ namespace MIVONEX.RT.API.Document
         {
             lock (this)
             {
-                object def = GetTag(() => ExtensionStream);
-                if (def == null)
+                object tag = GetTag(() => ExtensionStream);
+                if (tag == null)
                     throw new InvalidOperationException("A ExtensionStream must be loaded first!");
 
-                bool didItunload = false;
+                bool unloaded = false;
 
                 if (GetIsLoaded("ExtensionStream"))
                 {
-                    PropertyBucket.PropertyItem def1 = Properties["ExtensionStream"];
-                    var val = def1.Value as Stream;
+                    PropertyBucket.PropertyItem streamProperty = Properties["ExtensionStream"];
+                    var val = streamProperty.Value as Stream;
                     if (val != null)
                     {
                         if (force || !val.CanSeek || GetAppSettings().ReadBool("document.force_unload.all_streams"))
                         {
-                            def1.Reset();
+                            streamProperty.Reset();
                             Serializer.StreamProvider.UnloadCachedStream(val);
-                            didItunload = true;
+                            unloaded = true;
                         }
                         else
                         {
@@ -336,7 +336,7 @@ namespace MIVONEX.RT.API.Document
                     throw new InvalidOperationException("A ExtensionStream must be loaded first!");
                 }
 
-                return didItunload;
+                return unloaded;
             }
         }
 

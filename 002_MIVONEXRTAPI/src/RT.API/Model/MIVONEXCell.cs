@@ -340,10 +340,10 @@ namespace MIVONEX.RT.API.Document
 
             if (listener != null)
             {
-                var f = listener as MIVONEXRow;
-                if (f != null)
+                var row = listener as MIVONEXRow;
+                if (row != null)
                 {
-                    return f.ID.ToString();
+                    return row.ID.ToString();
                 }
             }
 

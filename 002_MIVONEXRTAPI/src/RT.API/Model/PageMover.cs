@@ -96,9 +96,9 @@ namespace MIVONEX.RT.API.Document
 
         internal static void AdjustDefaultMediaIdentifier(MIVONEXPage copy, IList<MediaCopy> mediaCopies)
         {
-            MediaCopy defaultMediaCopies = mediaCopies.FirstOrDefault(x => x.SourceMedia.ID == copy.defaultMediaIdentifier);
-            if (defaultMediaCopies != null)
-                copy.defaultMediaIdentifier = defaultMediaCopies.Copy.ID;
+            MediaCopy defaultMediaCopy = mediaCopies.FirstOrDefault(x => x.SourceMedia.ID == copy.defaultMediaIdentifier);
+            if (defaultMediaCopy != null)
+                copy.defaultMediaIdentifier = defaultMediaCopy.Copy.ID;
         }
 
         internal static IList<MIVONEXMedia> GetSharedMedia(MIVONEXPage page)

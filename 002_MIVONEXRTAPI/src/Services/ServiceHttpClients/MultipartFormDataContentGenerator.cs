@@ -8,12 +8,12 @@ namespace MIVONEX.RT.API.ServiceHttpClients
 {
     internal class MultipartFormDataContentGenerator
     {
-        private readonly string _key;
+        private readonly string _boundary;
         private List<Func<HttpContent>> _generators = new List<Func<HttpContent>>();
 
-        public MultipartFormDataContentGenerator(string key)
+        public MultipartFormDataContentGenerator(string boundary)
         {
-            _key = key;
+            _boundary = boundary;
         }
 
         public void Add(Func<HttpContent> contentGenerator)
@@ -26,7 +26,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
         {
             return () =>
                 {
-                    var multiPartForm = new MultipartFormDataContent(_key);
+                    var multiPartForm = new MultipartFormDataContent(_boundary);
                     foreach (var generator in _generators)
                     {
                         multiPartForm.Add(generator.Invoke());

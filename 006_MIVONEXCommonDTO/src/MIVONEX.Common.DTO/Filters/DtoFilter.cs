@@ -74,8 +74,8 @@ namespace MIVONEX.Common.DTO
 
                     MethodInfo method = typeof(List<int>).GetMethod("Contains", new[] { typeof(int) });
                     ConstantExpression instanceArg = Expression.Constant(list);
-                    MemberExpression exaa = Expression.Property(pe, Field);
-                    return Expression.Call(instanceArg, method, exaa);
+                    MemberExpression fieldProperty = Expression.Property(pe, Field);
+                    return Expression.Call(instanceArg, method, fieldProperty);
                 }
 
                 leftExpression = Expression.Convert(leftExpression, Value.GetType());

@@ -114,8 +114,8 @@ namespace MIVONEX.Common.Utilities.Injector
                 }
             }
 
-            var assemblyName2 = AssemblyName.GetAssemblyName(path);
-            assembly = AppDomain.CurrentDomain.Load(assemblyName2);
+            var fileAssemblyName = AssemblyName.GetAssemblyName(path);
+            assembly = AppDomain.CurrentDomain.Load(fileAssemblyName);
 
             var assemblyInfo = new AssemblyInfo
             {

@@ -107,16 +107,16 @@ namespace MIVONEX.RT.API.Document.Helper
 
             public int GetStorageToSave()
             {
-                string theOne = GetRootDocumentsToSave().FirstOrDefault().Key ??
+                string firstTag = GetRootDocumentsToSave().FirstOrDefault().Key ??
                                (GetOtherDocumentsToSave().FirstOrDefault().Key ?? GetMediasToSave().FirstOrDefault().Key);
-                string s = theOne;
-                int storageByName=-1;
+                string s = firstTag;
+                int storageId=-1;
                 if (s != null)
                 {
-                    string[] results = s.Split('#');
-                    storageByName = results.Length < 5 ? -1 : int.Parse(results[4]);
+                    string[] tagParts = s.Split('#');
+                    storageId = tagParts.Length < 5 ? -1 : int.Parse(tagParts[4]);
                 }
-                return storageByName;
+                return storageId;
             }
         }
     }

@@ -1,6 +1,5 @@
 using MIVONEX.Common.DTO;
 using System;
-using SAC = System.Collections.Concurrent;
 namespace MIVONEX.RT.API.Document.Model
 {
     [Serializable()]

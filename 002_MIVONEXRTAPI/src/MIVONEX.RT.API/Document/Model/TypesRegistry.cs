@@ -196,14 +196,14 @@ namespace MIVONEX.RT.API.Document.Model
         /// <summary>
         /// Type resolver mechanism
         /// </summary>
-        /// <param name="ass">The assembly</param>
+        /// <param name="assembly">The assembly</param>
         /// <param name="type">The type to look for</param>
         /// <param name="ignoreCase">Specifies whether case should be ignored or not</param>
         /// <returns>Returns the type found in the specified assembly if the assembly is not null, otherwise r
         /// eturns the type found by its registered name</returns>
-        private static Type TypeResolver(Assembly ass, string type, bool ignoreCase)
+        private static Type TypeResolver(Assembly assembly, string type, bool ignoreCase)
         {
-            if (ass == null)
+            if (assembly == null)
             {
                 // For cached external types, we FIRST check if they are already loaded
                 var tp = Type.GetType(type, false, ignoreCase);
@@ -217,7 +217,7 @@ namespace MIVONEX.RT.API.Document.Model
 
                 return tp;
             }
-            return ass.GetType(type, false, ignoreCase);
+            return assembly.GetType(type, false, ignoreCase);
         }
     }
 }

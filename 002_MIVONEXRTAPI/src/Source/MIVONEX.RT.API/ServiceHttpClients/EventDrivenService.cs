@@ -68,10 +68,10 @@ namespace MIVONEX.RT.API.ServiceHttpClients
 
         public async Task<string> PingAsync()
         {
-            var result1 = await _configSvcHttpClient.GetAsync<String>($"{Constants.EventDrivenConfigSvcEndPoints.PingEndPoint}").ConfigureAwait(false);
-            var result2 = await _processSvcHttpClient.GetAsync<String>($"{Constants.EventDrivenProcessSvcEndPoints.PingEndPoint}").ConfigureAwait(false);
+            var configServicePing = await _configSvcHttpClient.GetAsync<String>($"{Constants.EventDrivenConfigSvcEndPoints.PingEndPoint}").ConfigureAwait(false);
+            var processServicePing = await _processSvcHttpClient.GetAsync<String>($"{Constants.EventDrivenProcessSvcEndPoints.PingEndPoint}").ConfigureAwait(false);
 
-            return result1 + "\n" + result2;
+            return configServicePing + "\n" + processServicePing;
         }
 
         

@@ -462,13 +462,13 @@ namespace MIVONEX.Common.Utilities.Activities
             return newDomain;
         }
 
-        private static string GetActivityBinPath(DtoDesignerActivity activityType)
+        private static string GetActivityBinPath(DtoDesignerActivity activity)
         {
             return ActivityPackageDeploymentLayoutConventions.GetDeployedActivityFullPath(AppDomain.CurrentDomain.BaseDirectory, new DtoActivityInfo()
             {
-                ActivityTypeGuid = activityType.ActivityTypeGuid,
-                ActivityName = activityType.Name,
-                ActivityVersion = activityType.Version,
+                ActivityTypeGuid = activity.ActivityTypeGuid,
+                ActivityName = activity.Name,
+                ActivityVersion = activity.Version,
             });
         }
 

@@ -122,7 +122,7 @@ namespace MIVONEX.RT.API.Document.Model
         /// </summary>
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope", Justification = "We cannot dipose the memstream b/c the original stream has changed. \r\n            " +
             "This could only be solved if the server-save call would first copy the original media, but then other things would fail.")]
-        public void SourceStreamChanged(GiuliaMemoryStreamProvider prov, Guid mivonexMediaId)
+        public void SourceStreamChanged(GiuliaMemoryStreamProvider provider, Guid mivonexMediaId)
         {
             // Clear the copy'n'pasted media used to save to server, forcing the server save not to overwrite the current media
             // with the un-modified media copy.
@@ -131,17 +131,17 @@ namespace MIVONEX.RT.API.Document.Model
                 _mapToLoadedMediaSources.Remove(item.Key);
                 MapToOriginalStorageKey.Remove(item.Key);
 
-                var file = item.Value.Copy;
+                var mediaCopy = item.Value.Copy;
                 var memstream = new MemoryStream();
 
                 if (item.Value.SourceMedia.MediaStream.CanSeek)
                     item.Value.SourceMedia.MediaStream.Position = 0L;
                 item.Value.SourceMedia.MediaStream.CopyTo(memstream);
                 memstream.Position = 0L;
-                var storageTag = file.GetStorageTag();
-                prov.AddStream(storageTag, memstream);
+                var storageTag = mediaCopy.GetStorageTag();
+                provider.AddStream(storageTag, memstream);
 
-                prov.MarkStreamAsModified(storageTag);
+                provider.MarkStreamAsModified(storageTag);
                 _copiedMedia.Remove(item.Key);
             }
 
@@ -151,18 +151,18 @@ namespace MIVONEX.RT.API.Document.Model
                     MapToOriginalStorageKey[key] = MapToOriginalStorageKey[mivonexMediaId];
 
                 /// some mediatracker refererences are made to other medias, base and create media copies for those too.
-                var Stream = prov.GetStreamFromCachedDocumentStreams(MapToOriginalStorageKey[key]);
-                if (Stream != null && _copiedMedia.TryGetValue(key, out DtoCopiedMedia copiedMedia))
+                var sourceStream = provider.GetStreamFromCachedDocumentStreams(MapToOriginalStorageKey[key]);
+                if (sourceStream != null && _copiedMedia.TryGetValue(key, out DtoCopiedMedia copiedMedia))
                 {
-                    var mem = new MemoryStream();
-                    Stream.Position = 0L;
-                    Stream.CopyTo(mem);
-                    mem.Position = 0L;
+                    var copy = new MemoryStream();
+                    sourceStream.Position = 0L;
+                    sourceStream.CopyTo(copy);
+                    copy.Position = 0L;
 
                     var mediaTypeIdFromTag = StorageTag.GetMediaTypeIdFromTag(MapToOriginalStorageKey[key]);
-                    var newMediaStorageTag = StorageTag.GetStorageTagForMedia(copiedMedia.NewOwnerId, copiedMedia.MediaId, mediaTypeIdFromTag, prov.StorageIdentifier);
-                    prov.AddStream(newMediaStorageTag, mem);
-                    prov.MarkStreamAsModified(newMediaStorageTag);
+                    var newMediaStorageTag = StorageTag.GetStorageTagForMedia(copiedMedia.NewOwnerId, copiedMedia.MediaId, mediaTypeIdFromTag, provider.StorageIdentifier);
+                    provider.AddStream(newMediaStorageTag, copy);
+                    provider.MarkStreamAsModified(newMediaStorageTag);
                     _copiedMedia.Remove(key);
                     MapToOriginalStorageKey.Remove(key);
                 }
