@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 namespace MIVONEX.Common.Utilities.Extensions
 {
-    internal static class StreamExtensions2
+    internal static class JsonStreamExtensions
     {
         public static Stream ConvertToJsonStream<T>(this T objectToSerialize)
         {
