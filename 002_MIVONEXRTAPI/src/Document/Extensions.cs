@@ -372,8 +372,7 @@ namespace MIVONEX.RT.API.Document
         }
         public static IList<DtoFailedConvertedValueUpdate> AddRow(this MIVONEXTable mivonexTable, DtoRow dtoR, int index)
         {
-            var fctv = mivonexTable.InsertNewRow(index).UpdateRow(dtoR);
-            return fctv;
+            return mivonexTable.InsertNewRow(index).UpdateRow(dtoR);
         }
         public static IList<DtoFailedConvertedValueUpdate> UpdateRow(this MIVONEXRow mivonexRow, DtoRow dtoRow)
         {

@@ -157,7 +157,7 @@ namespace MIVONEX.RT.API.Document
         {
             if (string.IsNullOrWhiteSpace(name))
                 throw new ArgumentNullException("name");
-            if ((object)mediaType == null)
+            if (mediaType == null)
                 throw new ArgumentNullException("mediaType");
 
             _name = name;

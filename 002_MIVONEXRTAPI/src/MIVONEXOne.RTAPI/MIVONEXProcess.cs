@@ -73,7 +73,7 @@ namespace MIVONEX.RT.API
             remove { _eventHandlerList.RemoveHandler(AfterCustomActionEvent, value); }
         }
 
-        public MIVONEXProcess() : this((IProcessService) ClientFactory.InternalDefault.GetProcessServiceClient())
+        public MIVONEXProcess() : this(ClientFactory.InternalDefault.GetProcessServiceClient())
         {
         }
 

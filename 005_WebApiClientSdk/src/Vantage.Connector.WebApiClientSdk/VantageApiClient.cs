@@ -152,8 +152,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
         {
             EnsureLogin();
 
-            var applicationInfo = (await _eda.FindEventDrivenActivities(processId)).Where(a => a.ExecutionType == DtoActivityExecutionType.EventDrivenResponder).Single();
-            return applicationInfo;
+            return (await _eda.FindEventDrivenActivities(processId)).Where(a => a.ExecutionType == DtoActivityExecutionType.EventDrivenResponder).Single();
         }
 
         public async Task<System.IO.Stream> GetActivityDefinitionAsync(int activityInstanceID)
@@ -167,7 +166,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
             var task = Task.Run(async () => await CreateWorkItemAsync(organization, department, skill, document));
             try
             {
-                return (int) task.Result;
+                return task.Result;
             }
             catch (AggregateException e)
             {
@@ -243,8 +242,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk
                     throw new VantageApiClientExceptions(string.Format("Work item #{0} does not exist on Vantage server.", workItemId));
 
                 logger?.WriteTrace(string.Format("Trying to get responder activity information by process ID {0}...", workItem.ProcessID));
-                var applicationInfo = await GetResponderActivityInstanceInfoAsync(workItem.ProcessID);
-                var responder = applicationInfo;
+                var responder = await GetResponderActivityInstanceInfoAsync(workItem.ProcessID);
 
                 logger?.WriteTrace(string.Format("Retrieving responder's notifications..."));
                 var notifications = await _eda.GetPendingNotificationsAsync(workItem);

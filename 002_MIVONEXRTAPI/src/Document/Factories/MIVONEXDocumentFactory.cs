@@ -36,8 +36,7 @@ namespace MIVONEX.RT.API.Document.Factories
             public MIVONEXDocument CreateMIVONEXDoc(DtoWorkItemData workItem)
             {
                 if (workItem == null) throw new ArgumentNullException(nameof(workItem));
-                var doc = new MIVONEXDocument(workItem, new GiuliaMemoryStreamProvider(_communicator, workItem.DocumentStorageID, true));
-                return doc;
+                return new MIVONEXDocument(workItem, new GiuliaMemoryStreamProvider(_communicator, workItem.DocumentStorageID, true));
             }
 
             /// <summary>

@@ -132,8 +132,7 @@ namespace MIVONEX.RT.API.Document.Model
         /// <returns></returns>
         public Stream PerformCopy(string storageTag)
         {
-            var documentStream = ServiceCommunicator.CopyDocument(storageTag, StorageIdentifier);
-            return documentStream;
+            return ServiceCommunicator.CopyDocument(storageTag, StorageIdentifier);
         }
 
         internal IDocumentRestServiceCommunicator ServiceCommunicator { get; set; }

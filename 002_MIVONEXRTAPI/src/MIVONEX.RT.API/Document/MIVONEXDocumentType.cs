@@ -77,13 +77,13 @@ namespace MIVONEX.RT.API.Document
         internal List<MIVONEXFieldDefinition> internalFieldDefinitions
         {
             get { return GetValue<List<MIVONEXFieldDefinition>>("internalFieldDefinitions"); }
-            set { SetValue("internalFieldDefinitions", (List<MIVONEXFieldDefinition>)value); }
+            set { SetValue("internalFieldDefinitions", value); }
         }
 
         internal List<MIVONEXTableDefinition> internalTableDefinitions
         {
             get { return GetValue<List<MIVONEXTableDefinition>>("internalTableDefinitions"); }
-            set { SetValue("internalTableDefinitions", (List<MIVONEXTableDefinition>)value); }
+            set { SetValue("internalTableDefinitions", value); }
         }
 
         public ReadOnlyCollection<MIVONEXTableDefinition> TableDefinitions

@@ -47,7 +47,7 @@ namespace MIVONEX.RT.API.Document
                 }
             }
 
-            return StorageTag.GetStorageTagForMedia(OwnerID, ID, tagId, ((IStreamProvider)provider).StorageIdentifier);
+            return StorageTag.GetStorageTagForMedia(OwnerID, ID, tagId, provider.StorageIdentifier);
         }
 
         internal Guid OwnerID

@@ -114,8 +114,7 @@ namespace MIVONEX.RT.API.Process
 			try {
 				var s = ExpressionParser.CreateEvaluationExpression(expression.Replace("\\", "\\\\"));
 				// call the jscript eval function.
-				bool result = (_jsProg.Evaluate(rootDocument, s));
-				return result;
+				return _jsProg.Evaluate(rootDocument, s);
 			}
 			catch {
 			}

@@ -147,12 +147,10 @@ namespace MIVONEX.RT.API.ServiceHttpClients
     {
       string requestJson = JsonConvert.SerializeObject(workItem);
 
-      // due to interface ambiguity on CreateWorkItem, we cannot simply use
-      // _processServiceHttpClient.Post - we must explicitly cast
       Func<StringContent> func = () => 
             { return new StringContent(requestJson, Encoding.UTF8, APPLICATION_JSON);};
 
-      var resultETag = ((Task<ETagResult<DtoWorkItemData>>)_processServiceHttpClient.PostAsync<DtoWorkItemData>(WORKITEMS_PREFIX,workItem.TimeStamp, func)).GetResultFromTask();
+      var resultETag = _processServiceHttpClient.PostAsync<DtoWorkItemData>(WORKITEMS_PREFIX,workItem.TimeStamp, func).GetResultFromTask();
       if (!string.IsNullOrEmpty(resultETag.TimeStamp))
       {
         workItem.TimeStamp = resultETag.TimeStamp;
@@ -171,15 +169,12 @@ namespace MIVONEX.RT.API.ServiceHttpClients
     public DtoWorkItemData CreateWorkItem(DtoWorkItemData workItem, int parentWorkItemID)
     {
       string requestJson = JsonConvert.SerializeObject(workItem);
-      // due to interface ambiguity on CreateWorkItem, we cannot simply use
-      // _processServiceHttpClient.Post - we must explicitly cast
       Func<StringContent> func = () => 
       { return new StringContent(requestJson, Encoding.UTF8, APPLICATION_JSON); };
 
-      var resultETag = ( (Task<ETagResult<DtoWorkItemData>>) 
-                          _processServiceHttpClient.PostAsync<DtoWorkItemData>(
+      var resultETag = _processServiceHttpClient.PostAsync<DtoWorkItemData>(
                                       $"{WORKITEMS_PREFIX}?fromParent={parentWorkItemID}",
-                                      workItem.TimeStamp, func))
+                                      workItem.TimeStamp, func)
                        .GetResultFromTask();
       if (!string.IsNullOrEmpty(resultETag.TimeStamp))
       {
@@ -263,9 +258,8 @@ namespace MIVONEX.RT.API.ServiceHttpClients
       string workItemJson = JsonConvert.SerializeObject(workItem);
       Func<HttpContent> func = () => { return new StringContent(workItemJson, Encoding.UTF8, APPLICATION_JSON); };
 
-      var resultETag = ( (Task<ETagResult<DtoWorkItemData>>)
-                     _processServiceHttpClient.PutAsync<DtoWorkItemData>($"{WORKITEMS_PREFIX}{workItem.WorkItemID}/lock",
-                                                                 workItem.TimeStamp, func)).GetResultFromTask();
+      var resultETag = _processServiceHttpClient.PutAsync<DtoWorkItemData>($"{WORKITEMS_PREFIX}{workItem.WorkItemID}/lock",
+                                                                 workItem.TimeStamp, func).GetResultFromTask();
 
       if (!string.IsNullOrEmpty(resultETag.TimeStamp))
       {
@@ -392,8 +386,8 @@ namespace MIVONEX.RT.API.ServiceHttpClients
       string workItemJson = JsonConvert.SerializeObject(processedWorkItem);
       Func<HttpContent> func = () => { return new StringContent(workItemJson, Encoding.UTF8, APPLICATION_JSON); };
 
-      ETagResult<bool> resultETag = ((Task<ETagResult<bool>>)_processServiceHttpClient.PutAsync<bool>(WORKITEMS_PREFIX, 
-                      processedWorkItem.TimeStamp, func)).GetResultFromTask();
+      ETagResult<bool> resultETag = _processServiceHttpClient.PutAsync<bool>(WORKITEMS_PREFIX, 
+                      processedWorkItem.TimeStamp, func).GetResultFromTask();
 
       if (resultETag.Result && (!string.IsNullOrWhiteSpace(resultETag.TimeStamp)))
       {

@@ -109,11 +109,10 @@ namespace MIVONEX.RT.API.Document.Helper
             {
                 string firstTag = GetRootDocumentsToSave().FirstOrDefault().Key ??
                                (GetOtherDocumentsToSave().FirstOrDefault().Key ?? GetMediasToSave().FirstOrDefault().Key);
-                string s = firstTag;
                 int storageId=-1;
-                if (s != null)
+                if (firstTag != null)
                 {
-                    string[] tagParts = s.Split('#');
+                    string[] tagParts = firstTag.Split('#');
                     storageId = tagParts.Length < 5 ? -1 : int.Parse(tagParts[4]);
                 }
                 return storageId;

@@ -526,14 +526,12 @@ namespace MIVONEX.RT.API.Document.Model
             else
                 docMediaType = _availableMediaTypes.FirstOrDefault(mt => mt.MediaTypeID == docMediaTypeID);
 
-            var dtoMediaDataStream =
-                new DtoMediaDataStream
+            return new DtoMediaDataStream
                     {
                         DocumentMediaID = new Guid(splitArray[2]),
                         DocumentID = new Guid(splitArray[1]),
                         DocumentMediaType = docMediaType
                     };
-            return dtoMediaDataStream;
         }
 
         /// <summary>

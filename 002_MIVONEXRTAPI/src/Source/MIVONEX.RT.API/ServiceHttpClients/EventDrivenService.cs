@@ -222,8 +222,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
 
         public async Task<IList<DtoEventDrivenNotification>> GetNotificationsAsync(DtoWorkItemData workItemData)
         {
-            var result = await _processSvcHttpClient.GetAsync<IList<DtoEventDrivenNotification>>($"{EventDrivenService.NotificationServicePath}/workitems/{workItemData.WorkItemID}").ConfigureAwait(false);
-            return result;
+            return await _processSvcHttpClient.GetAsync<IList<DtoEventDrivenNotification>>($"{EventDrivenService.NotificationServicePath}/workitems/{workItemData.WorkItemID}").ConfigureAwait(false);
         }
 
         private static string ToQuery(DtoActivitySelector s)

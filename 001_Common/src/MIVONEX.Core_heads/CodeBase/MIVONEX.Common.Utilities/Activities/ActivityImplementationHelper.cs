@@ -518,9 +518,7 @@ namespace MIVONEX.Common.Utilities.Activities
         {
             var actInstance = getInitializedActivityInstance<T>(activityInstance, configItem);
             var confObject = getConfigurationObject(actInstance);
-            var configJson = JsonConvert.SerializeObject(confObject);
-
-            return configJson;
+            return JsonConvert.SerializeObject(confObject);
         }
 
         /// <summary>

@@ -356,7 +356,7 @@ namespace MIVONEX.RT.API.Document.Conversion
 
         private static DtoTable createDtoTable(MIVONEXTable table, bool full, Guid documentID)
         {
-            var tableDto = new DtoTable
+            return new DtoTable
             {
                 IsLoaded = true,
                 ParentDocumentId = documentID,
@@ -405,7 +405,6 @@ namespace MIVONEX.RT.API.Document.Conversion
                     })
                     .ToList()
             };
-            return tableDto;
         }
 
 
