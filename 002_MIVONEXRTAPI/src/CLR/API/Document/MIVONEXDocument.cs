@@ -250,7 +250,7 @@ namespace MIVONEX.RT.API.Document
                 }
                 else
                 {
-                    string startTag_documentId = child.ExternalLoadPath.Split('#')[2];
+                    string startTag_documentId = child.ExternalLoadPath.Split('#')[DocumentRestServiceCommunicator.INDEX_ID];
                     if (childDocumentIds.Contains(new Guid(startTag_documentId)))
                     {
                         docsToDelete.Add(child);
@@ -2249,8 +2249,8 @@ namespace MIVONEX.RT.API.Document
         internal static string fixExternalPath(string externalPath, Guid docId, Dictionary<Guid, Guid> modifiedIds)
         {
             string[] parts = externalPath.Split('#');
-            parts[1] = docId.ToString();
-            parts[2] = modifiedIds[new Guid(parts[2])].ToString();
+            parts[DocumentRestServiceCommunicator.INDEX_PARENT_ID] = docId.ToString();
+            parts[DocumentRestServiceCommunicator.INDEX_ID] = modifiedIds[new Guid(parts[DocumentRestServiceCommunicator.INDEX_ID])].ToString();
             return string.Join("#", parts);
         }
         #endregion

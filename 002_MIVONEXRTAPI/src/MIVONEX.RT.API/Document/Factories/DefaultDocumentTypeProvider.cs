@@ -32,10 +32,10 @@ namespace MIVONEX.RT.API.Document.Factories
                     using (var documentStream = _streamProvider.GetReadStream(collectionTag, null, null))
                     {
                         var docType = ModelObject.LoadFromStream<MIVONEXDocumentType>(documentStream, serializer);
-                        if (docType.Version != 1)
+                        if (docType.Version != MIVONEXDocumentType.DocTypeVersion)
                         {
                             throw new InvalidOperationException(
-                                $"The provided document type version has invalid version. Only document types up to version {1} are supported");
+                                $"The provided document type version has invalid version. Only document types up to version {MIVONEXDocumentType.DocTypeVersion} are supported");
                         }
                         docType.HasModifications = false;
                         docType.ProcessID = processId;

@@ -486,7 +486,7 @@ namespace MIVONEX.RT.API.Document.Model
                        ParentDocumentID = parentDocID,
                        WorkItemIdentifier = new Guid(splitArray[INDEX_MEDIA_TYPE_OR_WORK_IDEM_ID])
                    };
-            string name = splitArray[2];
+            string name = splitArray[INDEX_ID];
             if (nameData.ContainsKey(docId))
                 name = nameData[docId];
             retVal.DocumentName = name;
@@ -503,7 +503,7 @@ namespace MIVONEX.RT.API.Document.Model
             var splitArray = documentTypeKey.Split(SEPARATOR);
             return new DtoDocumentTypeData
                                  {
-                                     DocumentTypeID = splitArray[2],
+                                     DocumentTypeID = splitArray[INDEX_ID],
                                      DocumentTypeName = splitArray[3],
                                      ProcessID = int.Parse(splitArray[1])
 
@@ -521,15 +521,15 @@ namespace MIVONEX.RT.API.Document.Model
             var splitArray = mediaKey.Split(SEPARATOR);
 
             DtoMediaType docMediaType = null;
-            if (!int.TryParse(splitArray[3], out docMediaTypeID))
+            if (!int.TryParse(splitArray[INDEX_MEDIA_TYPE_OR_WORK_IDEM_ID], out docMediaTypeID))
                 docMediaType = null;
             else
                 docMediaType = _availableMediaTypes.FirstOrDefault(mt => mt.MediaTypeID == docMediaTypeID);
 
             return new DtoMediaDataStream
                     {
-                        DocumentMediaID = new Guid(splitArray[2]),
-                        DocumentID = new Guid(splitArray[1]),
+                        DocumentMediaID = new Guid(splitArray[INDEX_ID]),
+                        DocumentID = new Guid(splitArray[INDEX_PARENT_ID]),
                         DocumentMediaType = docMediaType
                     };
         }

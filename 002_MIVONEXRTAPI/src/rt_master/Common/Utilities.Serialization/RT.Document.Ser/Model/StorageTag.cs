@@ -71,7 +71,7 @@ namespace MIVONEX.RT.API.Document.Model {
 		/// <param name="tag"></param>
 		/// <returns></returns>
 		public static string GetIdAsStringFromTag(string tag) {
-			return tag.Split(SEPARATOR)[2];
+			return tag.Split(SEPARATOR)[DocumentRestServiceCommunicator.INDEX_ID];
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace MIVONEX.RT.API.Document.Model {
 		/// <returns></returns>
 		public static int GetMediaTypeIdFromTag(string tag) {
 			int result;
-			if (!Int32.TryParse(tag.Split(SEPARATOR)[3], out result))
+			if (!Int32.TryParse(tag.Split(SEPARATOR)[DocumentRestServiceCommunicator.INDEX_MEDIA_TYPE_OR_WORK_IDEM_ID], out result))
 				return 0;
 			return result;
 		}
@@ -106,7 +106,7 @@ namespace MIVONEX.RT.API.Document.Model {
 		/// <returns></returns>
 		public static Guid GetOwnerIdFromTag(string tag) {
 			if (IsDocumentTag(tag) || IsMediaTag(tag)) {
-				var idStr = tag.Split(SEPARATOR)[1];
+				var idStr = tag.Split(SEPARATOR)[DocumentRestServiceCommunicator.INDEX_PARENT_ID];
 				if (string.IsNullOrEmpty(idStr))
 					return Guid.Empty;
 				else
