@@ -211,7 +211,7 @@ namespace MIVONEX.RT.API.Document.Model {
 		public static string WriteSimpleObject(XmlWriter writer /*with elements or attributes pre-setup*/,
                                                Object simpleObject,
 												string rootNodeName,
-                                               Type objType /*#260 Null not allowed*/,
+                                               Type objType /* null not allowed */,
                                                bool usesReflection,
                                                IStorageValueConverter converter,
 												IModelObjectSerializer serializer,
@@ -254,7 +254,6 @@ namespace MIVONEX.RT.API.Document.Model {
 
 						if (converter.IsBinary) writer.WriteAttributeString("binary", path);
 						else if (converter.IsExternal) writer.WriteAttributeString("XML", path);
-						//RITM0016058 Fix
 						else if (!converter.IsExternal)
 							writer.WriteAttributeString("converter", "true");
 
@@ -415,7 +414,6 @@ namespace MIVONEX.RT.API.Document.Model {
 			} else if (reader.MoveToAttribute("XML")) {
 				isExternal = (reader.Value.Length > 0);
 			}
-			//RITM0016058 Fix
 			else if (reader.MoveToAttribute("converter")) {
 				usesConverter = reader.Value.ToLowerInvariant() == "true";
 			}
@@ -524,7 +522,7 @@ namespace MIVONEX.RT.API.Document.Model {
 			return null;
 		}
 
-		//#242 some models (SubmittedData) will recover some properties using reflection whereas the remainder
+		//some models (SubmittedData) will recover some properties using reflection whereas the remainder
 		//use the contract. So even if the container type doesn't use reflection (ie. properties is not null), it
 		//could still have reflection properties that need to be fetched using reflection
 		internal static string[] FillPropertiesFromReader(XmlReader reader, Dictionary<string, PropertyBucket.PropertyItem> _properties, out Dictionary<string, object> refPropValues, ModelObject model, IModelObjectSerializer serializer) {
@@ -548,7 +546,6 @@ namespace MIVONEX.RT.API.Document.Model {
 
 			if (reader.IsEmptyElement) return null;
 
-			//FIX #176
 			if (!model.LoadingExternal && reader.MoveToAttribute("delay")) {
 				if (model.IsExternal && model.ExternalLoadPath != null) {
 					model.Serializer = serializer;
