@@ -33,23 +33,23 @@ namespace MIVONEX.RT.API.Document
         {
             switch (configuredType)
             {
-                case (DtoMIVONEXDataType.MivonexString):
+                case (DtoMIVONEXDataType.MIVONEXString):
                     return typeof(String);
-                case (DtoMIVONEXDataType.MivonexDouble):
+                case (DtoMIVONEXDataType.MIVONEXDouble):
                     return typeof(Double);
-                case (DtoMIVONEXDataType.MivonexBoolean):
+                case (DtoMIVONEXDataType.MIVONEXBoolean):
                     return typeof(Boolean);
-                case (DtoMIVONEXDataType.MivonexInt32):
+                case (DtoMIVONEXDataType.MIVONEXInteger):
                     return typeof(Int32);
-                case (DtoMIVONEXDataType.MivonexDateTime):
+                case (DtoMIVONEXDataType.MIVONEXDateTime):
                     return typeof(DateTime);
-                case (DtoMIVONEXDataType.MivonexDecimal):
+                case (DtoMIVONEXDataType.MIVONEXDecimal):
                     return typeof(Decimal);
-                case (DtoMIVONEXDataType.MivonexInt64):
+                case (DtoMIVONEXDataType.MIVONEXLong):
                     return typeof(Int64);
-                case (DtoMIVONEXDataType.MivonexInt16):
+                case (DtoMIVONEXDataType.MIVONEXShort):
                     return typeof(Int16);
-                case (DtoMIVONEXDataType.MivonexChar):
+                case (DtoMIVONEXDataType.MIVONEXChar):
                     return typeof(char);
                 default:
                     throw new ArgumentException("Impossible field type");

@@ -27,31 +27,31 @@ namespace MIVONEX.RT.API.Document
 
                     switch (mivonexField.FieldType)
                     {
-                        case DtoMIVONEXDataType.Text:
+                        case DtoMIVONEXDataType.MIVONEXString:
                             mivonexField.FieldValue.Set((String)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.Money:
+                        case DtoMIVONEXDataType.MIVONEXDouble:
                             mivonexField.FieldValue.Set((Double)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.YNFlag:
+                        case DtoMIVONEXDataType.MIVONEXBoolean:
                             mivonexField.FieldValue.Set((Boolean)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.CategizeModifier:
+                        case DtoMIVONEXDataType.MIVONEXInteger:
                             mivonexField.FieldValue.Set((int)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.DateTime:
+                        case DtoMIVONEXDataType.MIVONEXDateTime:
                             mivonexField.FieldValue.Set((DateTime)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.CurrencyValue:
+                        case DtoMIVONEXDataType.MIVONEXDecimal:
                             mivonexField.FieldValue.Set((decimal)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.LargeNumber:
+                        case DtoMIVONEXDataType.MIVONEXLong:
                             mivonexField.FieldValue.Set((Int64)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.Percentage:
+                        case DtoMIVONEXDataType.MIVONEXShort:
                             mivonexField.FieldValue.Set((short)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
-                        case DtoMIVONEXDataType.Character:
+                        case DtoMIVONEXDataType.MIVONEXChar:
                             mivonexField.FieldValue.Set((char)DocumentShared.CorrectProvidedValue(dtoField.FieldValue.TypedValue, mivonexField.FieldType), text);
                             break;
                         default:
@@ -95,31 +95,31 @@ namespace MIVONEX.RT.API.Document
 
                     switch (mivonexCell.CellType)
                     {
-                        case DtoMIVONEXDataType.Text:
+                        case DtoMIVONEXDataType.MIVONEXString:
                             mivonexCell.CellValue.Set((String)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.Money:
+                        case DtoMIVONEXDataType.MIVONEXDouble:
                             mivonexCell.CellValue.Set((Double)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.YNFlag:
+                        case DtoMIVONEXDataType.MIVONEXBoolean:
                             mivonexCell.CellValue.Set((Boolean)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.CategizeModifier:
+                        case DtoMIVONEXDataType.MIVONEXInteger:
                             mivonexCell.CellValue.Set((int)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.DateTime:
+                        case DtoMIVONEXDataType.MIVONEXDateTime:
                             mivonexCell.CellValue.Set((DateTime)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.CurrencyValue:
+                        case DtoMIVONEXDataType.MIVONEXDecimal:
                             mivonexCell.CellValue.Set((decimal)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.LargeNumber:
+                        case DtoMIVONEXDataType.MIVONEXLong:
                             mivonexCell.CellValue.Set((Int64)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.Percentage:
+                        case DtoMIVONEXDataType.MIVONEXShort:
                             mivonexCell.CellValue.Set((short)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
-                        case DtoMIVONEXDataType.Character:
+                        case DtoMIVONEXDataType.MIVONEXChar:
                             mivonexCell.CellValue.Set((char)DocumentShared.CorrectProvidedValue(dtoCell.CellValue.TypedValue, mivonexCell.CellType), text);
                             break;
                         default:

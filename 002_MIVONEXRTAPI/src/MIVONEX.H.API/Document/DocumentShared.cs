@@ -13,23 +13,23 @@ namespace MIVONEX.RT.API.Document
         {
             switch (type)
             {
-                case DtoMIVONEXDataType.Text:
+                case DtoMIVONEXDataType.MIVONEXString:
                     return value.Get<string>();
-                case DtoMIVONEXDataType.Money:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                     return value.Get<double>();
-                case DtoMIVONEXDataType.YNFlag:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                     return value.Get<bool>();
-                case DtoMIVONEXDataType.CategizeModifier:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                     return value.Get<int>();
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                     return value.Get<System.DateTime>();
-                case DtoMIVONEXDataType.CurrencyValue:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                     return value.Get<decimal>();
-                case DtoMIVONEXDataType.LargeNumber:
+                case DtoMIVONEXDataType.MIVONEXLong:
                     return value.Get<long>();
-                case DtoMIVONEXDataType.Percentage:
+                case DtoMIVONEXDataType.MIVONEXShort:
                     return value.Get<short>();
-                case DtoMIVONEXDataType.Character:
+                case DtoMIVONEXDataType.MIVONEXChar:
                     return value.Get<char>();
                 default:
                     return value.Get<string>();
@@ -45,23 +45,23 @@ namespace MIVONEX.RT.API.Document
         internal static bool ConvertedTypeValid(Type requestedConversion, DtoMIVONEXDataType configuredType)
         {
             switch (configuredType) {
-                case DtoMIVONEXDataType.Text:
+                case DtoMIVONEXDataType.MIVONEXString:
                 return (typeof(string) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.Money:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                 return (typeof(double) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.YNFlag:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                 return (typeof(bool) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.CategizeModifier:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                 return (typeof(int) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                 return (typeof(DateTime) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.CurrencyValue:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                 return (typeof(decimal) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.LargeNumber:
+                case DtoMIVONEXDataType.MIVONEXLong:
                 return (typeof(long) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.Percentage:
+                case DtoMIVONEXDataType.MIVONEXShort:
                 return (typeof(short) == requestedConversion ? true : false);
-                case DtoMIVONEXDataType.Character:
+                case DtoMIVONEXDataType.MIVONEXChar:
                 return (typeof(char) == requestedConversion ? true : false);
             }
 
@@ -73,25 +73,25 @@ namespace MIVONEX.RT.API.Document
             try {
                 switch (configuredType)
                 {
-                    case DtoMIVONEXDataType.Text:
+                    case DtoMIVONEXDataType.MIVONEXString:
                         if (value is string)
                             return value.ToString();
                         throw new ArgumentException("The converted value does not match the field definition");
-                    case DtoMIVONEXDataType.Money:
+                    case DtoMIVONEXDataType.MIVONEXDouble:
                         return System.Convert.ToDouble(value);
-                    case DtoMIVONEXDataType.YNFlag:
+                    case DtoMIVONEXDataType.MIVONEXBoolean:
                         return System.Convert.ToBoolean(value);
-                    case DtoMIVONEXDataType.CategizeModifier:
+                    case DtoMIVONEXDataType.MIVONEXInteger:
                         return System.Convert.ToInt32(value);
-                    case DtoMIVONEXDataType.DateTime:
+                    case DtoMIVONEXDataType.MIVONEXDateTime:
                         return System.Convert.ToDateTime(value);
-                    case DtoMIVONEXDataType.CurrencyValue:
+                    case DtoMIVONEXDataType.MIVONEXDecimal:
                         return System.Convert.ToDecimal(value);
-                    case DtoMIVONEXDataType.LargeNumber:
+                    case DtoMIVONEXDataType.MIVONEXLong:
                         return System.Convert.ToInt64(value);
-                    case DtoMIVONEXDataType.Percentage:
+                    case DtoMIVONEXDataType.MIVONEXShort:
                         return System.Convert.ToInt16(value);
-                    case DtoMIVONEXDataType.Character:
+                    case DtoMIVONEXDataType.MIVONEXChar:
                         return Convert.ToChar(value);
                     default:
                         throw new ArgumentException("The converted value does not match the field definition");
@@ -110,23 +110,23 @@ namespace MIVONEX.RT.API.Document
         internal static Type getTypeForDataType(DtoMIVONEXDataType configuredType)
         {
             switch (configuredType) {
-                case DtoMIVONEXDataType.Text:
+                case DtoMIVONEXDataType.MIVONEXString:
                 return typeof(string);
-                case DtoMIVONEXDataType.Money:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                 return typeof(double);
-                case DtoMIVONEXDataType.YNFlag:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                 return typeof(bool);
-                case DtoMIVONEXDataType.CategizeModifier:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                 return typeof(int);
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                 return typeof(DateTime);
-                case DtoMIVONEXDataType.CurrencyValue:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                 return typeof(decimal);
-                case DtoMIVONEXDataType.LargeNumber:
+                case DtoMIVONEXDataType.MIVONEXLong:
                 return typeof(long);
-                case DtoMIVONEXDataType.Percentage:
+                case DtoMIVONEXDataType.MIVONEXShort:
                 return typeof(short);
-                case DtoMIVONEXDataType.Character:
+                case DtoMIVONEXDataType.MIVONEXChar:
                 return typeof(char);
                 default:
                 return typeof(object);

@@ -408,32 +408,32 @@ namespace MIVONEX.RT.API.Document
             var represent = value.ToString();
             switch (this.FieldType)
             {
-                case DtoMIVONEXDataType.String:
+                case DtoMIVONEXDataType.MIVONEXString:
                 case DtoMIVONEXDataType.Label:
                     this.FieldValue.Set((String)value, represent);
                     break;
-                case DtoMIVONEXDataType.Double:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                     this.FieldValue.Set((Double)value, represent);
                     break;
-                case DtoMIVONEXDataType.Bool:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                     this.FieldValue.Set((Boolean)value, represent);
                     break;
-                case DtoMIVONEXDataType.Integer:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                     this.FieldValue.Set((Int32)value, represent);
                     break;
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                     this.FieldValue.Set((DateTime)value, represent);
                     break;
-                case DtoMIVONEXDataType.Decimal:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                     this.FieldValue.Set((Decimal)value, represent);
                     break;
-                case DtoMIVONEXDataType.Long:
+                case DtoMIVONEXDataType.MIVONEXLong:
                     this.FieldValue.Set((Int64)value, represent);
                     break;
-                case DtoMIVONEXDataType.Short:
+                case DtoMIVONEXDataType.MIVONEXShort:
                     this.FieldValue.Set((Int16)value, represent);
                     break;
-                case DtoMIVONEXDataType.Char:
+                case DtoMIVONEXDataType.MIVONEXChar:
                     this.FieldValue.Set((Char)value, represent);
                     break;
                 default:

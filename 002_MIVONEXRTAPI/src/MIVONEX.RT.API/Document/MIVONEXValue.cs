@@ -371,32 +371,32 @@ namespace MIVONEX.RT.API.Document
         {
             switch (ownerType)
             {
-                case DtoMIVONEXDataType.Boolean:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                     bool? boolValue = value as bool?;
                     return boolValue.HasValue ? boolValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.Char:
+                case DtoMIVONEXDataType.MIVONEXChar:
                     char? charValue = value as char?;
                     return charValue.HasValue ? charValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                     DateTime? dateValue = value as DateTime?;
                     DateTime dateTime = dateValue.HasValue ? dateValue.Value : DateTime.MinValue;
                     return dateTime.ToUniversalTime().ToString(CultureInfo.InvariantCulture);
-                case DtoMIVONEXDataType.Decimal:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                     decimal? decimalValue = value as decimal?;
                     return decimalValue.HasValue ? decimalValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.Double:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                     double? doubleValue = value as double?;
                     return doubleValue.HasValue ? doubleValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.Integer:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                     int? intValue = value as int?;
                     return intValue.HasValue ? intValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.Long:
+                case DtoMIVONEXDataType.MIVONEXLong:
                     long? longValue = value as long?;
                     return longValue.HasValue ? longValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.Short:
+                case DtoMIVONEXDataType.MIVONEXShort:
                     short? shortValue = value as short?;
                     return shortValue.HasValue ? shortValue.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
-                case DtoMIVONEXDataType.String:
+                case DtoMIVONEXDataType.MIVONEXString:
                     return (value as string).ToString(CultureInfo.InvariantCulture);
                 default:
                     return value.ToString();

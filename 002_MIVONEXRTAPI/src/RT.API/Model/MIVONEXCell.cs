@@ -299,11 +299,11 @@ namespace MIVONEX.RT.API.Document
                     CellValue.Set((bool)value, text);
                     break;
 
-                case DtoMIVONEXDataType.MIVONEXInt:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                     CellValue.Set((int)value, text);
                     break;
 
-                case DtoMIVONEXDataType.MIVONEXDate:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                     CellValue.Set((DateTime)value, text);
                     break;
 

@@ -239,69 +239,23 @@ namespace MIVONEX.Common.DTO
     /// <summary>
     /// MIVONEX data types
     /// </summary>
-    /// <remarks>
-    /// The callers name the values 0..8 in several schemes, declared here as aliases of the MIVONEX* names.
-    /// ToString() must still give the MIVONEX* name. Mono keeps the declaration order only while the values
-    /// rise (read unsigned, so MIVONEXUnknown = -1 comes last) and then binary-searches that list; each
-    /// MIVONEX* name stands where that search lands within its value. Check ToString() after any change here.
-    /// </remarks>
     public enum DtoMIVONEXDataType
     {
-        String = 0,
-        Text = 0,
+        MIVONEXUnknown = -1,
         MIVONEXString = 0,
-        MivonexString = 0,
-        StringType = 0,
-        Double = 1,
         MIVONEXDouble = 1,
-        Money = 1,
-        MivonexDouble = 1,
-        DoubleType = 1,
-        Float = 1,
-        Bool = 2,
-        Boolean = 2,
         MIVONEXBoolean = 2,
-        YNFlag = 2,
-        MivonexBoolean = 2,
-        BooleanType = 2,
-        Integer = 3,
-        CategizeModifier = 3,
-        MivonexInt32 = 3,
         MIVONEXInteger = 3,
-        MIVONEXInt = 3,
-        Int32Type = 3,
-        DateTime = 4,
-        MivonexDateTime = 4,
-        MIVONEXDate = 4,
-        DateTimeType = 4,
         MIVONEXDateTime = 4,
-        Decimal = 5,
-        CurrencyValue = 5,
         MIVONEXDecimal = 5,
-        MivonexDecimal = 5,
-        DecimalType = 5,
-        Currency = 5,
         MIVONEXLong = 6,
-        Long = 6,
-        LargeNumber = 6,
-        MivonexInt64 = 6,
-        Int64Type = 6,
-        Short = 7,
-        Percentage = 7,
         MIVONEXShort = 7,
-        MivonexInt16 = 7,
-        Int16Type = 7,
         MIVONEXChar = 8,
-        Char = 8,
-        Character = 8,
-        MivonexChar = 8,
         Label = 9,
         MIVONEXObject = 10,
         Date = 11,
         Memo = 12,
-        Password = 13,
-        MIVONEXUnknown = -1,
-        NoneType = -1
+        Password = 13
     }
 
     /// <summary>

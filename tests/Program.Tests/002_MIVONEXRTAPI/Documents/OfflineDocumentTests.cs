@@ -25,8 +25,8 @@ namespace Program.Tests.RtApi.Documents
 
         private static readonly DtoMIVONEXDataType[] FieldTypes =
         {
-            DtoMIVONEXDataType.String, DtoMIVONEXDataType.Double, DtoMIVONEXDataType.Boolean, DtoMIVONEXDataType.Integer, DtoMIVONEXDataType.DateTime,
-            DtoMIVONEXDataType.Decimal, DtoMIVONEXDataType.Long, DtoMIVONEXDataType.Short, DtoMIVONEXDataType.Char
+            DtoMIVONEXDataType.MIVONEXString, DtoMIVONEXDataType.MIVONEXDouble, DtoMIVONEXDataType.MIVONEXBoolean, DtoMIVONEXDataType.MIVONEXInteger, DtoMIVONEXDataType.MIVONEXDateTime,
+            DtoMIVONEXDataType.MIVONEXDecimal, DtoMIVONEXDataType.MIVONEXLong, DtoMIVONEXDataType.MIVONEXShort, DtoMIVONEXDataType.MIVONEXChar
         };
 
         private static readonly object[] Values = { "ACME", 12.5, true, 7, new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc), 99.95m, 1L << 40, (short)3, 'x' };
@@ -37,8 +37,8 @@ namespace Program.Tests.RtApi.Documents
             var type = new DtoDocumentTypeDefinition { Name = name };
             FieldTypes.Select((t, i) => new DtoStorageDefinition { Name = "F" + i, FieldType = t, IsIndexed = true }).ToList().ForEach(type.FieldDefinitions.Add);
             var lines = new MIVONEX.Common.DTO.DtoTableDefinition { Name = "Lines" };
-            lines.ColumnDefinitions.Add(new DtoStorageDefinition { Name = "Description", FieldType = DtoMIVONEXDataType.String });
-            lines.ColumnDefinitions.Add(new DtoStorageDefinition { Name = "Quantity", FieldType = DtoMIVONEXDataType.Integer });
+            lines.ColumnDefinitions.Add(new DtoStorageDefinition { Name = "Description", FieldType = DtoMIVONEXDataType.MIVONEXString });
+            lines.ColumnDefinitions.Add(new DtoStorageDefinition { Name = "Quantity", FieldType = DtoMIVONEXDataType.MIVONEXInteger });
             type.TableDefinitions.Add(lines);
             return type;
         }
@@ -46,9 +46,9 @@ namespace Program.Tests.RtApi.Documents
         private static DocumentApiFactory Api()
         {
             var other = new DtoDocumentTypeDefinition { Name = "Receipt" };
-            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "F0", FieldType = DtoMIVONEXDataType.String });
-            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "F1", FieldType = DtoMIVONEXDataType.Integer });
-            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "Shop", FieldType = DtoMIVONEXDataType.String });
+            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "F0", FieldType = DtoMIVONEXDataType.MIVONEXString });
+            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "F1", FieldType = DtoMIVONEXDataType.MIVONEXInteger });
+            other.FieldDefinitions.Add(new DtoStorageDefinition { Name = "Shop", FieldType = DtoMIVONEXDataType.MIVONEXString });
             return new DocumentApiFactory(new DocumentFactoryOptions
             {
                 WorkLocally = true,
@@ -73,13 +73,13 @@ namespace Program.Tests.RtApi.Documents
             f[6].FieldValue.Set((long)Values[6]);
             f[7].FieldValue.Set((short)Values[7]);
             f[8].FieldValue.Set((char)Values[8]);
-            doc.AddDynamicIndexField(new MIVONEXFieldDefinition("Note", DtoMIVONEXDataType.String)).FieldValue.Set("urgent");
+            doc.AddDynamicIndexField(new MIVONEXFieldDefinition("Note", DtoMIVONEXDataType.MIVONEXString)).FieldValue.Set("urgent");
             var row = doc.Tables[0].InsertNewRow();
             row.Cells[0].CellValue.Set("bolts");
             row.Cells[1].CellValue.Set(40);
-            doc.Tables[0].AddDynamicColumn(new MIVONEXColumnDefinition("Unit", DtoMIVONEXDataType.String));
+            doc.Tables[0].AddDynamicColumn(new MIVONEXColumnDefinition("Unit", DtoMIVONEXDataType.MIVONEXString));
             row.Cells[2].CellValue.Set("pcs");
-            doc.AddDynamicTable(new MIVONEXTableDefinition("Taxes").AppendColumnDefinition("Rate", DtoMIVONEXDataType.Decimal)).InsertNewRow().Cells[0].CellValue.Set(0.19m);
+            doc.AddDynamicTable(new MIVONEXTableDefinition("Taxes").AppendColumnDefinition("Rate", DtoMIVONEXDataType.MIVONEXDecimal)).InsertNewRow().Cells[0].CellValue.Set(0.19m);
             doc.AddCustomValue("Source", "Scan", true);
             doc.SetExtensionData(new Note { Text = "checked" });
             var media = new MIVONEXMediaBuilder().CreateMedia("scan", ".txt", api.CreateMediaTypeService().GetMediaType("Text"))
@@ -130,7 +130,7 @@ namespace Program.Tests.RtApi.Documents
             doc.ChangeDocumentType("Receipt", true);
             Assert.Equal(new[] { "F0", "F1", "Shop" }, doc.IndexFields.Select(f => f.FieldName));
             Assert.Equal(new object[] { "ACME", null }, doc.IndexFields.Take(2).Select(f => f.FieldValue.Get()));
-            Assert.Equal(DtoMIVONEXDataType.Integer, doc.IndexFields[1].FieldType);
+            Assert.Equal(DtoMIVONEXDataType.MIVONEXInteger, doc.IndexFields[1].FieldType);
             Assert.Empty(doc.Tables);
 
             Assert.True(doc.IsModified);
@@ -155,9 +155,9 @@ namespace Program.Tests.RtApi.Documents
         public void FieldRulesAreEnforced()
         {
             var doc = Api().CreateDocumentFactory().CreateMIVONEXDoc(new DtoWorkItemData());
-            Assert.Throws<InvalidOperationException>(() => doc.AddDynamicIndexField(new MIVONEXFieldDefinition("Note", DtoMIVONEXDataType.String)));
+            Assert.Throws<InvalidOperationException>(() => doc.AddDynamicIndexField(new MIVONEXFieldDefinition("Note", DtoMIVONEXDataType.MIVONEXString)));
             doc.Initialize("Invoice");
-            Assert.Throws<InvalidOperationException>(() => doc.AddDynamicIndexField(new MIVONEXFieldDefinition("f0", DtoMIVONEXDataType.String)));
+            Assert.Throws<InvalidOperationException>(() => doc.AddDynamicIndexField(new MIVONEXFieldDefinition("f0", DtoMIVONEXDataType.MIVONEXString)));
             Assert.Throws<InvalidOperationException>(() => doc.RemoveDynamicIndexField("F0"));
             Assert.Throws<ArgumentException>(() => doc.IndexFields[4].FieldValue.Set("not a date"));
             Assert.Throws<ArgumentException>(() => doc.IndexFields[0].FieldValue.Set(5));

@@ -51,9 +51,9 @@ namespace Program.Tests.RtApi.Documents
         private static string SaveOrderType()
         {
             var type = new MIVONEXDocumentType("Order" + Guid.NewGuid().ToString("N"), 1);
-            type.AppendFieldDefinition(new MIVONEXFieldDefinition("Number", DtoMIVONEXDataType.String, true));
-            type.AppendFieldDefinition(new MIVONEXFieldDefinition("Total", DtoMIVONEXDataType.Decimal, true));
-            type.AppendTableDefinition(new MIVONEXTableDefinition("Lines").AppendColumnDefinition("Item", DtoMIVONEXDataType.String));
+            type.AppendFieldDefinition(new MIVONEXFieldDefinition("Number", DtoMIVONEXDataType.MIVONEXString, true));
+            type.AppendFieldDefinition(new MIVONEXFieldDefinition("Total", DtoMIVONEXDataType.MIVONEXDecimal, true));
+            type.AppendTableDefinition(new MIVONEXTableDefinition("Lines").AppendColumnDefinition("Item", DtoMIVONEXDataType.MIVONEXString));
             type.Save();
             return type.DocumentTypeName;
         }

@@ -341,31 +341,31 @@ namespace MIVONEX.RT.API.Activity.ViewModels
 
             switch (_selectedDocumentIndex.DataType)
             {
-                case DtoMIVONEXDataType.BooleanType:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                     filter.Value = false;
                     break;
-                case DtoMIVONEXDataType.StringType:
+                case DtoMIVONEXDataType.MIVONEXString:
                     filter.Value = String.Empty;
                     break;
-                case DtoMIVONEXDataType.DateTimeType:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                     filter.Value = DateTime.Today;
                     break;
-                case DtoMIVONEXDataType.DecimalType:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                     filter.Value = 0M;
                     break;
-                case DtoMIVONEXDataType.DoubleType:
+                case DtoMIVONEXDataType.MIVONEXDouble:
                     filter.Value = 0.0;
                     break;
-                case DtoMIVONEXDataType.Int32Type:
+                case DtoMIVONEXDataType.MIVONEXInteger:
                     filter.Value = 0;
                     break;
-                case DtoMIVONEXDataType.Int64Type:
+                case DtoMIVONEXDataType.MIVONEXLong:
                     filter.Value = 0L;
                     break;
-                case DtoMIVONEXDataType.Int16Type:
+                case DtoMIVONEXDataType.MIVONEXShort:
                     filter.Value = (short)0;
                     break;
-                case DtoMIVONEXDataType.NoneType:
+                case DtoMIVONEXDataType.MIVONEXUnknown:
                     filter.Value = String.Empty;
                     break;
             }

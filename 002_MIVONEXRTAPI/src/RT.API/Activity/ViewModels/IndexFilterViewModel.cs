@@ -69,7 +69,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                     tmpList.Add(SearchOperator.IsNull);
                     tmpList.Add(SearchOperator.IsNotNull);
                     break;
-                case DtoMIVONEXDataType.Text:
+                case DtoMIVONEXDataType.MIVONEXString:
                     tmpList.Add(SearchOperator.Contains);
                     tmpList.Add(SearchOperator.StartsWith);
                     tmpList.Add(SearchOperator.Equals);
@@ -77,11 +77,11 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                     tmpList.Add(SearchOperator.IsNotNull);
                     tmpList.Add(SearchOperator.NotContains);
                     break;
-                case DtoMIVONEXDataType.Integer:
-                case DtoMIVONEXDataType.Float:
-                case DtoMIVONEXDataType.Currency:
+                case DtoMIVONEXDataType.MIVONEXInteger:
+                case DtoMIVONEXDataType.MIVONEXDouble:
+                case DtoMIVONEXDataType.MIVONEXDecimal:
                 case DtoMIVONEXDataType.Date:
-                case DtoMIVONEXDataType.DateTime:
+                case DtoMIVONEXDataType.MIVONEXDateTime:
                 case DtoMIVONEXDataType.Memo:
                     tmpList.Add(SearchOperator.LessThan);
                     tmpList.Add(SearchOperator.LessThanOrEqual);
@@ -90,7 +90,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                     tmpList.Add(SearchOperator.GreaterThan);
                     tmpList.Add(SearchOperator.GreaterThanOrEqual);
                     break;
-                case DtoMIVONEXDataType.Boolean:
+                case DtoMIVONEXDataType.MIVONEXBoolean:
                     tmpList.Add(SearchOperator.Equals);
                     tmpList.Add(SearchOperator.NotEquals);
                     break;

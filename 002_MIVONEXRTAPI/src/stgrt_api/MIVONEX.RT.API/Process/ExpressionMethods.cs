@@ -130,7 +130,7 @@ namespace MIVONEX.RT.API.Process
 			}
 			try {
 				var fld = rootDocument.IndexFields.FirstOrDefault(cv => cv.FieldName.Equals(fieldName, StringComparison.InvariantCultureIgnoreCase));
-				if (fld == null || fld.FieldType != DtoMIVONEXDataType.Boolean) {
+				if (fld == null || fld.FieldType != DtoMIVONEXDataType.MIVONEXBoolean) {
 					return false;
 				}
 				if (!fld.FieldValue.IsConverted) {
@@ -162,7 +162,7 @@ namespace MIVONEX.RT.API.Process
 			}
 			try {
 				var fld = rootDocument.IndexFields.FirstOrDefault(cv => cv.FieldName.Equals(fieldName, StringComparison.InvariantCultureIgnoreCase));
-				if (fld == null || fld.FieldType != DtoMIVONEXDataType.Boolean) {
+				if (fld == null || fld.FieldType != DtoMIVONEXDataType.MIVONEXBoolean) {
 					return false;
 				}
 				if (!fld.FieldValue.IsConverted) {
@@ -358,7 +358,7 @@ namespace MIVONEX.RT.API.Process
 				if (fld == null || !fld.FieldValue.IsConverted) {
 					return null;
 				}
-				return fld.FieldType == DtoMIVONEXDataType.String ? ((string)fld.FieldValue.Get())?.ToLowerInvariant() : fld.FieldValue.Get();
+				return fld.FieldType == DtoMIVONEXDataType.MIVONEXString ? ((string)fld.FieldValue.Get())?.ToLowerInvariant() : fld.FieldValue.Get();
 			}
 			catch {
 				return null;
