@@ -439,7 +439,7 @@ namespace MIVONEX.RT.API
                              ProcessIds      = processes, 
                              MaxResults      = maxItems,
                              StorageId       = documentStorage?.ID ?? -1,
-                             Statuses        = new List<int> { (int) DtoWorkItemStatus.Available }
+                             Statuses        = new List<int> { (int) DtoWorkItemStatus.Ready }
                          };
 
             return _processService.QueryWorkItems(filter);
@@ -548,7 +548,7 @@ namespace MIVONEX.RT.API
                 throw new ArgumentNullException("workItem");
             }
 
-            if (workItem.Status != DtoWorkItemStatus.Failed)
+            if (workItem.Status != DtoWorkItemStatus.Error)
             {
                 if (rootDocument == null)
                 {
@@ -982,7 +982,7 @@ namespace MIVONEX.RT.API
             }
             catch (NotSupportedException e)
             {
-                workItem.Status = DtoWorkItemStatus.Failed;
+                workItem.Status = DtoWorkItemStatus.Error;
                 workItem.Message = e.Message;
 
                 document.Serializer.StreamProvider.TransactionalSettings = TransactionalFlags.Dispose | TransactionalFlags.Save;
@@ -1004,7 +1004,7 @@ namespace MIVONEX.RT.API
 
                 if (processDefinition.StopsTransactionalProcessing || !hostedActivities.Contains(nextActivity.ActivityTypeID) || pausedActivities.Contains(nextActivity.ActivityInstanceID))
                 {
-                    workItem.Status = isNextMerger && workItem.IsChild ? DtoWorkItemStatus.ParallelProcessingWaiting : (workItem.Status = DtoWorkItemStatus.Available);
+                    workItem.Status = isNextMerger && workItem.IsChild ? DtoWorkItemStatus.WaitingMerge : (workItem.Status = DtoWorkItemStatus.Ready);
 
                     applyPriorityFactor(workItem, priorityFactor);
 
@@ -1013,7 +1013,7 @@ namespace MIVONEX.RT.API
                 }
                 else
                 {
-                    workItem.Status = isNextMerger && workItem.IsChild ? DtoWorkItemStatus.ParallelProcessingWaiting : DtoWorkItemStatus.Locked;
+                    workItem.Status = isNextMerger && workItem.IsChild ? DtoWorkItemStatus.WaitingMerge : DtoWorkItemStatus.Locked;
                     if (processDefinition.ForceDataPersistence || (processDefinition.IsMerger && workItem.IsChild))
                     {
                         document.Serializer.StreamProvider.TransactionalSettings = TransactionalFlags.Save;

@@ -149,22 +149,12 @@ namespace MIVONEX.Common.DTO
     /// <summary>
     /// State of a Work Item
     /// </summary>
-    /// <remarks>
-    /// available, Available and Active are aliases of Ready, Failed of Error, ParallelProcessingWaiting of WaitingMerge,
-    /// placed so that ToString() (a binary search) still gives Ready, Error and WaitingMerge.
-    /// </remarks>
     public enum DtoWorkItemStatus
     {
-        available = 0,
-        /// <summary>
-        /// Work Item can be reserved and started (same state as <see cref="Ready"/>)
-        /// </summary>
-        Available = 0,
         /// <summary>
         /// Work Item can be reserved and started
         /// </summary>
-        Ready = 0,
-        Active = 0,
+        Ready,
         /// <summary>
         /// Work Item is running
         /// </summary>
@@ -177,10 +167,6 @@ namespace MIVONEX.Common.DTO
         /// Work Item had errors or was unreserved during the execution
         /// </summary>
         Error,
-        /// <summary>
-        /// Work Item failed (same state as <see cref="Error"/>)
-        /// </summary>
-        Failed = Error,
 
         /// <summary>
         /// Work Item was reserved by some Activity Host
@@ -193,14 +179,9 @@ namespace MIVONEX.Common.DTO
         Done,
 
         /// <summary>
-        /// Work Item waits at a merger for its parallel work items (same state as <see cref="WaitingMerge"/>)
-        /// </summary>
-        ParallelProcessingWaiting = 6,
-
-        /// <summary>
         /// Work Item finished its Activity execution and waits until all other parallel Activity executions are completed
         /// </summary>
-        WaitingMerge = 6,
+        WaitingMerge,
 
         /// <summary>
         /// Work Item was suspended because no route led to a next activity

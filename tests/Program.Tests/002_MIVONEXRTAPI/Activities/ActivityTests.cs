@@ -67,7 +67,7 @@ namespace Program.Tests.RtApi.Activities
                 workItem = process.LockWorkItem(process.GetWorkItemData(workItem.WorkItemID));
                 document = process.LoadDocument(workItem);
                 validate.Process(workItem, document);
-                workItem.Status = DtoWorkItemStatus.Available;
+                workItem.Status = DtoWorkItemStatus.Ready;
                 process.CommitWorkItem(workItem, document);
 
                 workItem = process.GetWorkItemData(workItem.WorkItemID);
@@ -125,7 +125,7 @@ namespace Program.Tests.RtApi.Activities
 
                 workItem = process.GetWorkItemData(sent.WorkItemID);
                 Assert.Equal(22, workItem.ActivityInstanceID);
-                Assert.Equal(DtoWorkItemStatus.Available, workItem.Status);
+                Assert.Equal(DtoWorkItemStatus.Ready, workItem.Status);
                 Assert.Equal("INV-7", process.LoadDocument(workItem).IndexFields.Single(f => f.FieldName == "InvoiceNumber").FieldValue.Text);
             });
         }

@@ -40,7 +40,7 @@ namespace Program.Tests.RtApi
             Assert.Equal(1, query.PageNumber);
             Assert.Equal("ExpirationDate", query.OrderBy);
             Assert.Equal(ListSortDirection.Ascending, query.SortDirection);
-            Assert.Equal(new[] { DtoWorkItemStatus.Active }, query.WorkItemStatuses);
+            Assert.Equal(new[] { DtoWorkItemStatus.Ready }, query.WorkItemStatuses);
             Assert.Equal(new[] { -1 }.Concat(settings.ConfigurationLayer.LoadAllProcesses().Select(p => p.ProcessID)), query.ProcessesIds);
             Assert.Empty(query.ActivityInstancesIds);
             Assert.True(filter.IsProcessFilteringEnabled && filter.IsActivityInstanceFilteringEnabled);
@@ -100,7 +100,7 @@ namespace Program.Tests.RtApi
                 document.Initialize(type);
                 var number = Guid.NewGuid().ToString("N");
                 document.IndexFields.Single(f => f.FieldName == "InvoiceNumber").FieldValue.Set(number);
-                workItem.Status = DtoWorkItemStatus.Available;
+                workItem.Status = DtoWorkItemStatus.Ready;
                 process.CommitWorkItem(workItem, document);
                 var settings = new WorkItemSelectionDialogSettings { ProcessLayer = process, ConfigurationLayer = new MIVONEXConfiguration(), ProcessName = "%INTAKE", ActivityInstanceName = "review" };
 

@@ -51,7 +51,7 @@ namespace Program.Tests.RtApi.Routing
                 var read = Move(31, 2000, out _);
                 Assert.Equal(33, read.ActivityInstanceID);
                 Assert.Equal(read.DateCreated.AddMinutes(30), read.ExpirationDate);
-                Assert.Equal(DtoWorkItemStatus.Available, read.Status);
+                Assert.Equal(DtoWorkItemStatus.Ready, read.Status);
                 Assert.Equal(DTORoutingAction.ConditionalRouteChecked, read.RoutingData.Single().Action);
 
                 read = Move(31, 10, out _);
@@ -60,7 +60,7 @@ namespace Program.Tests.RtApi.Routing
 
                 read = Move(31, 9000, out _);
                 Assert.Equal(31, read.ActivityInstanceID);
-                Assert.Equal(DtoWorkItemStatus.Failed, read.Status);
+                Assert.Equal(DtoWorkItemStatus.Error, read.Status);
                 Assert.Contains("Multiple route matches", read.Message);
 
                 // Pick: PickFirstMatching, the same routes in the other order
@@ -77,7 +77,7 @@ namespace Program.Tests.RtApi.Routing
                 // Approve: default route to Review, whose filter takes only Amount < 5000, else Review routes on to Done (35)
                 var read = Move(34, 2000, out _);
                 Assert.Equal(33, read.ActivityInstanceID);
-                Assert.Equal(DtoWorkItemStatus.Available, read.Status);
+                Assert.Equal(DtoWorkItemStatus.Ready, read.Status);
 
                 read = Move(34, 9000, out _);
                 Assert.Equal(35, read.ActivityInstanceID);

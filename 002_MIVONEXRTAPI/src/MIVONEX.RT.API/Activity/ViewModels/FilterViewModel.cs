@@ -644,7 +644,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
             query.SortDirection = ListSortDirection.Ascending;
 
             var filterData = createDefaultFilterData<DtoWorkItemData>();
-            query.WorkItemStatuses.Add(DtoWorkItemStatus.Active);
+            query.WorkItemStatuses.Add(DtoWorkItemStatus.Ready);
             query.FilterData.Add(filterData);
 
             if (!addIndexFilters(filterData))

@@ -174,7 +174,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                     else
                     {
                         // unlock the locked work item and refresh the display
-                        lockedWI.Status = DtoWorkItemStatus.available;
+                        lockedWI.Status = DtoWorkItemStatus.Ready;
                         Settings.ProcessLayer.CommitWorkItem(lockedWI);
 
                         // the selected work item will be null if no rows are selected
