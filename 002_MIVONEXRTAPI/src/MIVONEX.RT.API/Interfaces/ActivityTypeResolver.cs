@@ -11,11 +11,11 @@ namespace MIVONEX.RT.API.Interfaces
         {
             switch (executionType)
             {
-                case DtoActivityExecutionType.ProcessTimer:
+                case DtoActivityExecutionType.TimeDriven:
                     return typeof (ISTGProcessTimer);
-                case DtoActivityExecutionType.SystemAgent:
+                case DtoActivityExecutionType.System:
                     return typeof (ISTGSystemAgentActivity);
-                case DtoActivityExecutionType.UnattendedActivity:
+                case DtoActivityExecutionType.DocumentDriven:
                     return typeof (ISTGUnattendedActivity);
                 default:
                     return null;

@@ -269,12 +269,7 @@ namespace MIVONEX.Common.DTO
         /// </summary>
         Agent,
         EventDrivenInitializer,
-        EventDrivenResponder,
-        ProcessTimer = TimeDriven,
-        UnattendedActivity = DocumentDriven,
-        SystemAgent = System,
-        EventDrivenManaged = EventDrivenInitializer,
-        EventDrivenUnattended = EventDrivenResponder
+        EventDrivenResponder
     }
 
     public enum DtoDesignerShapeType

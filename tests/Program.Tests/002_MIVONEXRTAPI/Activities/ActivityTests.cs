@@ -81,7 +81,7 @@ namespace Program.Tests.RtApi.Activities
         {
             var factory = _server.CreateFactory();
             var settings = new SerializableDictionary<string, string> { { "ActivityInstanceID", "12" } };
-            var timer = Load<ISTGProcessTimer>(typeof(SampleTimer), Settings(DtoActivityExecutionType.ProcessTimer, settings));
+            var timer = Load<ISTGProcessTimer>(typeof(SampleTimer), Settings(DtoActivityExecutionType.TimeDriven, settings));
 
             timer.Process(factory.CreateProcessService(), factory.CreateConfigurationService());
 
@@ -96,7 +96,7 @@ namespace Program.Tests.RtApi.Activities
             var factory = _server.CreateFactory();
             var process = factory.CreateProcessService();
             process.CreateWorkItem(new DtoWorkItemData { ProcessID = 2, ActivityInstanceID = 24 });
-            var agent = Load<ISTGSystemAgentActivity>(typeof(SampleAgent), Settings(DtoActivityExecutionType.SystemAgent, new SampleSettings { ActivityInstanceID = 24 }));
+            var agent = Load<ISTGSystemAgentActivity>(typeof(SampleAgent), Settings(DtoActivityExecutionType.System, new SampleSettings { ActivityInstanceID = 24 }));
             string reported = null;
             ((ISTGActivityNotification)agent).SetPlatformHeartbeatDelegate((workItem, message) => reported = message);
 

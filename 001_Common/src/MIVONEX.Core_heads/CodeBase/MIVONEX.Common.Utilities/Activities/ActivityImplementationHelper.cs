@@ -314,7 +314,7 @@ namespace MIVONEX.Common.Utilities.Activities
         {
             if (activityInstance == null) throw new ArgumentNullException("activityInstance");
 
-            if (activityInstance.ExecutionType != DtoActivityExecutionType.EventDrivenManaged && activityInstance.ExecutionType != DtoActivityExecutionType.EventDrivenUnattended)
+            if (activityInstance.ExecutionType != DtoActivityExecutionType.EventDrivenInitializer && activityInstance.ExecutionType != DtoActivityExecutionType.EventDrivenResponder)
             {
                 throw new ArgumentException(String.Format("The provided activity instance {0} of type {1} is not Event driven activity", activityInstance.Name, activityInstance.ExecutionType));
             }
