@@ -67,13 +67,13 @@ namespace Program.Tests.RtApi
             var notification = _eventDriven.GetNotificationAsync(sent.ID).Result;
             var selector = new DtoActivitySelector { ProcessId = 2, ActivityInstanceId = 21 };
             Assert.Contains(_eventDriven.GetPendingNotificationsAsync(selector).Result, n => n.ID == sent.ID);
-            Assert.Equal(DtoNotificationStatus.InProcess, _eventDriven.LockNotificationAsync(notification).Result.Status);
+            Assert.Equal(DtoNotificationStatus.Locked, _eventDriven.LockNotificationAsync(notification).Result.Status);
             Assert.DoesNotContain(_eventDriven.GetPendingNotificationsAsync(selector).Result, n => n.ID == sent.ID);
             Assert.Throws<ArgumentException>(() => _eventDriven.LockNotificationAsync(new DtoEventDrivenNotification { ID = sent.ID }).GetAwaiter().GetResult());
 
             _eventDriven.ForceUnlockNotificationAsync(sent.ID).Wait();
             notification = _eventDriven.GetNotificationAsync(sent.ID).Result;
-            Assert.Equal(DtoNotificationStatus.NotProcessed, notification.Status);
+            Assert.Equal(DtoNotificationStatus.Ready, notification.Status);
             _eventDriven.DeleteNotificationAsync(notification).Wait();
             Assert.Null(_eventDriven.GetNotificationAsync(sent.ID).Result);
         }

@@ -184,7 +184,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
             {
                 throw new ArgumentException("The notification must have a timestamp", nameof(notification));
             }
-            HttpContent content() => new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { status = DtoNotificationStatus.InProcess }), Encoding.Unicode, "application/json");
+            HttpContent content() => new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { status = DtoNotificationStatus.Locked }), Encoding.Unicode, "application/json");
             var result = await _processSvcHttpClient.PutAsync<DtoEventDrivenNotification>($"{NotificationServicePath}/{notification.ID}/status", notification.TimeStamp, content).ConfigureAwait(false);
 
             // Update your notification to avoid TimeStamp conflicts in consecutive calls
@@ -202,7 +202,7 @@ namespace MIVONEX.RT.API.ServiceHttpClients
 
         public async Task<DtoEventDrivenNotification> ForceUnlockNotificationAsync(int notificationId)
         {
-            HttpContent content() => new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { status = DtoNotificationStatus.NotProcessed }), Encoding.Unicode, "application/json");
+            HttpContent content() => new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { status = DtoNotificationStatus.Ready }), Encoding.Unicode, "application/json");
             var result = await _processSvcHttpClient.PutAsync<DtoEventDrivenNotification>($"{NotificationServicePath}/{notificationId}/status?force=true", null, content).ConfigureAwait(false);
             if (result == null)
             {
