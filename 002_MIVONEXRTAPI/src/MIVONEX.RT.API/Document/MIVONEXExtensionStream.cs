@@ -40,7 +40,7 @@ namespace MIVONEX.RT.API.Document
             Int32 tagId = -1;
             if (provider != null)
             {
-                var temp = provider.GetDtoMediaType(DtoSystemMediaType.Extension);
+                var temp = provider.GetDtoMediaType(DtoSystemMediaType.CustomExtension);
                 if (temp != null)
                 {
                     tagId = temp.MediaTypeID;

@@ -143,7 +143,7 @@ namespace MIVONEX.RT.API.Document
             int mediaTypeID = -1;
             if (provider != null)
             {
-                var streamInfo = provider.GetDtoMediaType(DtoSystemMediaType.Document);
+                var streamInfo = provider.GetDtoMediaType(DtoSystemMediaType.TableList);
                 if (streamInfo != null)
                 {
                     mediaTypeID = streamInfo.MediaTypeID;

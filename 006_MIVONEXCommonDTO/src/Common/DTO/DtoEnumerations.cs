@@ -329,9 +329,7 @@ namespace MIVONEX.Common.DTO
         TableList,
         CustomExtension,
         DocumentTree,
-        /// <summary>The stream holding the tables of a document (the table list).</summary>
-        Document = TableList,
-        /// <summary>The stream of a custom extension.</summary>
+        /// <summary>Same value as <see cref="CustomExtension"/>; kept because under Mono ToString() of that value gives this name.</summary>
         Extension = CustomExtension,
         /// <summary>Text content of a document, loaded on demand only.</summary>
         Text = 4,
