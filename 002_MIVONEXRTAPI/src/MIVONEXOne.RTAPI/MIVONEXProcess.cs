@@ -770,7 +770,7 @@ namespace MIVONEX.RT.API
                     nextActivity = configLayer.LoadActivityInstanceInfo(routeResult.DestinationActivityInstanceID);
                     var ri = new DtoRoutingInfo
                     {
-                        Action = DTORoutingAction.ConditionalRouteChecked, 
+                        Action = DTORoutingAction.Routed, 
                         SourceInstanceID = process.ActivityInstance.ActivityInstanceID,
                         SourceInstanceName = process.ActivityInstance.ActivityInstanceName,
                         DestinationInstanceID = nextActivity.ActivityInstanceID,
@@ -795,7 +795,7 @@ namespace MIVONEX.RT.API
                 {
                     var ri = new DtoRoutingInfo
                     {
-                        Action = DTORoutingAction.NoConditionalRouteMatched, 
+                        Action = DTORoutingAction.DefaultRoute, 
                         SourceInstanceID = process.ActivityInstance.ActivityInstanceID,
                         SourceInstanceName = process.ActivityInstance.ActivityInstanceName,
                         DestinationInstanceID = nextActivity?.ActivityInstanceID ?? 0,
@@ -840,7 +840,7 @@ namespace MIVONEX.RT.API
                 {
                     var ri = new DtoRoutingInfo
                     {
-                        Action = DTORoutingAction.DestionationActivityNotMetFilterCondition, 
+                        Action = DTORoutingAction.Filtered, 
                         SourceInstanceID = process.ActivityInstance.ActivityInstanceID,
                         SourceInstanceName = process.ActivityInstance.ActivityInstanceName,
                         Expression = process.ActivityFilter,

@@ -39,9 +39,6 @@ namespace MIVONEX.Common.DTO
         Routed,
         DefaultRoute,
         Filtered,
-        ConditionalRouteChecked = Routed,
-        NoConditionalRouteMatched = DefaultRoute,
-        DestionationActivityNotMetFilterCondition = Filtered,
     }
 
 

@@ -52,7 +52,7 @@ namespace Program.Tests.RtApi.Routing
                 Assert.Equal(33, read.ActivityInstanceID);
                 Assert.Equal(read.DateCreated.AddMinutes(30), read.ExpirationDate);
                 Assert.Equal(DtoWorkItemStatus.Ready, read.Status);
-                Assert.Equal(DTORoutingAction.ConditionalRouteChecked, read.RoutingData.Single().Action);
+                Assert.Equal(DTORoutingAction.Routed, read.RoutingData.Single().Action);
 
                 read = Move(31, 10, out _);
                 Assert.Equal(31, read.ActivityInstanceID);
@@ -81,7 +81,7 @@ namespace Program.Tests.RtApi.Routing
 
                 read = Move(34, 9000, out _);
                 Assert.Equal(35, read.ActivityInstanceID);
-                Assert.Contains(read.RoutingData, r => r.Action == DTORoutingAction.DestionationActivityNotMetFilterCondition && r.SourceInstanceID == 33);
+                Assert.Contains(read.RoutingData, r => r.Action == DTORoutingAction.Filtered && r.SourceInstanceID == 33);
 
                 // Review's type (3) hosted here and Approve does not stop transactional processing: kept locked, not committed
                 read = Move(34, 2000, out var moved, 3);
