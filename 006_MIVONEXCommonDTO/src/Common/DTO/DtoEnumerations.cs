@@ -126,17 +126,11 @@ namespace MIVONEX.Common.DTO
     }
 
 
-    /// <remarks>
-    /// All, Me and MeOrAny are aliases, placed so that ToString() (a binary search) still gives the first names.
-    /// </remarks>
     public enum ExternalUserRolesOptions
     {
-        All = 0,
-        None = 0,
+        None,
         AssignedToMe,
-        Me = AssignedToMe,
         AssignedToMeOrIsEmpty,
-        MeOrAny = AssignedToMeOrIsEmpty,
         ExternalUserMatches,
         ExternalUserMatchesOrIsEmpty,
         ExternalRoleMatches,

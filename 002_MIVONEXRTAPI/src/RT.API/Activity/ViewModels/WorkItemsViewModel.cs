@@ -243,13 +243,13 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                 switch (externalUserRoleFiltering)
                 {
                     case WorkItemAssignmentFilterOptions.AssignedToMe:
-                        return ExternalUserRolesOptions.Me;
+                        return ExternalUserRolesOptions.AssignedToMe;
 
                     case WorkItemAssignmentFilterOptions.AssignedToMeOrIsEmpty:
-                        return ExternalUserRolesOptions.MeOrAny;
+                        return ExternalUserRolesOptions.AssignedToMeOrIsEmpty;
 
                     default:
-                        return ExternalUserRolesOptions.All;
+                        return ExternalUserRolesOptions.None;
                 }
             }
 
