@@ -3,20 +3,14 @@ using System.Xml.Serialization;
 
 namespace MIVONEX.Common.DTO
 {
-    /// <remarks>
-    /// The aliases stand before the member they name again: a [Flags] ToString() takes the last declared name.
-    /// </remarks>
     [Flags]
     public enum SearchOperator
     {
         Not = 0x01,
-        Equals = 0x02,
         Equal = 0x02,
         NotEquals = Not | Equal,
-        GreaterThan = 0x04,
         Greater = 0x04,
         GreaterThanOrEqual = Greater | Equal,
-        LessThan = 0x08,
         Less = 0x08,
         LessThanOrEqual = Less | Equal,
         StartsWith = 0x10,

@@ -45,7 +45,7 @@ namespace Program.Tests.RtApi
             Assert.Empty(query.ActivityInstancesIds);
             Assert.True(filter.IsProcessFilteringEnabled && filter.IsActivityInstanceFilteringEnabled);
 
-            filter.IndexFilters.Add(new IndexFilterViewModel(new DtoIndexFilter { Field = "InvoiceNumber", Operator = SearchOperator.Equals, Value = Guid.NewGuid().ToString("N") }, DtoMIVONEXDataType.MIVONEXString));
+            filter.IndexFilters.Add(new IndexFilterViewModel(new DtoIndexFilter { Field = "InvoiceNumber", Operator = SearchOperator.Equal, Value = Guid.NewGuid().ToString("N") }, DtoMIVONEXDataType.MIVONEXString));
             Assert.Null(filter.GetSelectQuery());
         }
 
@@ -105,7 +105,7 @@ namespace Program.Tests.RtApi
                 var settings = new WorkItemSelectionDialogSettings { ProcessLayer = process, ConfigurationLayer = new MIVONEXConfiguration(), ProcessName = "%INTAKE", ActivityInstanceName = "review" };
 
                 var filter = new FilterViewModel(settings, ClientFactory.Default.CreateSearchService());
-                filter.IndexFilters.Add(new IndexFilterViewModel(new DtoIndexFilter { Field = "InvoiceNumber", Operator = SearchOperator.Equals, Value = number }, DtoMIVONEXDataType.MIVONEXString));
+                filter.IndexFilters.Add(new IndexFilterViewModel(new DtoIndexFilter { Field = "InvoiceNumber", Operator = SearchOperator.Equal, Value = number }, DtoMIVONEXDataType.MIVONEXString));
                 var query = filter.GetSelectQuery();
 
                 Assert.Equal(new[] { 24 }, query.ActivityInstancesIds);

@@ -182,7 +182,7 @@ namespace Program.Tests.RtApi.Documents
                 var second = filter("Number", SearchOperator.Equal, tag + "-2");
                 Assert.Equal(new[] { small.ID, large.ID }, found(search.PerformSearch(new[] { first, second })));
                 Assert.Empty(search.PerformSearch(new[] { first, second }, Operator.And));
-                var both = search.PerformSearch(new[] { filter("Number", SearchOperator.StartsWith, tag), filter("Total", SearchOperator.GreaterThan, 500) }, Operator.And);
+                var both = search.PerformSearch(new[] { filter("Number", SearchOperator.StartsWith, tag), filter("Total", SearchOperator.Greater, 500) }, Operator.And);
                 Assert.Equal(new[] { large.ID }, found(both));
                 Assert.Equal(large.WorkItem.WorkItemID, both.Single().WorkItemID);
 

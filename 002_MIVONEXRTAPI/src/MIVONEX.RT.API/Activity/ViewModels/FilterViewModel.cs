@@ -336,7 +336,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
             DtoIndexFilter filter = new DtoIndexFilter();
 
             filter.Field = _selectedDocumentIndex.IndexName;
-            filter.Operator = SearchOperator.Equals;
+            filter.Operator = SearchOperator.Equal;
             filter.Type = _selectedDocumentIndex.DataType;
 
             switch (_selectedDocumentIndex.DataType)
@@ -695,7 +695,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                     {
                         Field = PropertyUtil<DtoWorkItemData>
                                       .GetPropertyName(x => x.WorkItemID),
-                        Operator = SearchOperator.Equals,
+                        Operator = SearchOperator.Equal,
                         Value = indexValue.WorkItemID
                     };
 

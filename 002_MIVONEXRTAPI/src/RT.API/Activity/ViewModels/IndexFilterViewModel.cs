@@ -72,7 +72,7 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                 case DtoMIVONEXDataType.MIVONEXString:
                     tmpList.Add(SearchOperator.Contains);
                     tmpList.Add(SearchOperator.StartsWith);
-                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.Equal);
                     tmpList.Add(SearchOperator.IsNull);
                     tmpList.Add(SearchOperator.IsNotNull);
                     tmpList.Add(SearchOperator.NotContains);
@@ -83,15 +83,15 @@ namespace MIVONEX.RT.API.Activity.ViewModels
                 case DtoMIVONEXDataType.Date:
                 case DtoMIVONEXDataType.MIVONEXDateTime:
                 case DtoMIVONEXDataType.Memo:
-                    tmpList.Add(SearchOperator.LessThan);
+                    tmpList.Add(SearchOperator.Less);
                     tmpList.Add(SearchOperator.LessThanOrEqual);
-                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.Equal);
                     tmpList.Add(SearchOperator.NotEquals);
-                    tmpList.Add(SearchOperator.GreaterThan);
+                    tmpList.Add(SearchOperator.Greater);
                     tmpList.Add(SearchOperator.GreaterThanOrEqual);
                     break;
                 case DtoMIVONEXDataType.MIVONEXBoolean:
-                    tmpList.Add(SearchOperator.Equals);
+                    tmpList.Add(SearchOperator.Equal);
                     tmpList.Add(SearchOperator.NotEquals);
                     break;
             }
