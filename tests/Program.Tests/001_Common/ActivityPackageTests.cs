@@ -37,9 +37,9 @@ namespace Program.Tests.Common
         [Fact]
         public void PackageHoldsMetaDataAndOneFolderPerPart()
         {
-            var creation = new ActivityPackageCreation("Readers", DtoPackageType.ActivityFunctionality);
-            creation.AddPackagePart(Reader, Folder("Reader.dll"), DtoPackageType.ActivityFunctionality);
-            creation.AddPackagePart(Reader, Folder("help.html"), DtoPackageType.ActivityDocumentation);
+            var creation = new ActivityPackageCreation("Readers", DtoPackageType.zipPackage);
+            creation.AddPackagePart(Reader, Folder("Reader.dll"), DtoPackageType.zipPackage);
+            creation.AddPackagePart(Reader, Folder("help.html"), DtoPackageType.activityHelp);
 
             using (var zip = new ZipArchive(creation.CreatePackage()))
             {
@@ -48,15 +48,15 @@ namespace Program.Tests.Common
                 Assert.Equal(TypeGuid, meta.Activities.Single().ActivityTypeGuid);
             }
             Assert.Equal(creation.GetMetaData().PackageId.ToString("N") + ".stgpack", creation.GetDefaultPackageFilename());
-            Assert.EndsWith("_cfg.stgpack", new ActivityPackageCreation("x", DtoPackageType.ActivityConfiguration).GetDefaultPackageFilename());
+            Assert.EndsWith("_cfg.stgpack", new ActivityPackageCreation("x", DtoPackageType.activityConfig).GetDefaultPackageFilename());
         }
 
         [Fact]
         public void OtherPartTypesAndMissingFoldersAreRejected()
         {
-            var creation = new ActivityPackageCreation("x", DtoPackageType.ActivityFunctionality);
+            var creation = new ActivityPackageCreation("x", DtoPackageType.zipPackage);
             Assert.Equal("packageType", Assert.Throws<ArgumentException>(() => creation.AddPackagePart(Reader, Folder("a"), DtoPackageType.msi)).ParamName);
-            Assert.Equal("directoryPath", Assert.Throws<ArgumentException>(() => creation.AddPackagePart(Reader, Folder("a") + "b", DtoPackageType.ActivityFunctionality)).ParamName);
+            Assert.Equal("directoryPath", Assert.Throws<ArgumentException>(() => creation.AddPackagePart(Reader, Folder("a") + "b", DtoPackageType.zipPackage)).ParamName);
         }
 
         [Fact]

@@ -40,9 +40,9 @@ namespace MIVONEX.Common.Utilities.Activities
 
         public void AddPackagePart(DtoPackageActivity activity, string directoryPath, DtoPackageType packageType)
         {
-            if (packageType != DtoPackageType.ActivityFunctionality && packageType != DtoPackageType.ActivityConfiguration && packageType != DtoPackageType.ActivityDocumentation)
+            if (packageType != DtoPackageType.zipPackage && packageType != DtoPackageType.activityConfig && packageType != DtoPackageType.activityHelp)
             {
-                throw new ArgumentException("packageType must be either " + DtoPackageType.ActivityDocumentation + " or " + DtoPackageType.ActivityConfiguration + " or " + DtoPackageType.ActivityFunctionality + "; other packages aren't yet supported :(.", "packageType");
+                throw new ArgumentException("packageType must be either " + DtoPackageType.activityHelp + " or " + DtoPackageType.activityConfig + " or " + DtoPackageType.zipPackage + "; other packages aren't yet supported :(.", "packageType");
             }
 
             if (!Directory.Exists(directoryPath))

@@ -190,8 +190,7 @@ namespace MIVONEX.Common.DTO
         msi,
         activityHelp,
         activityConfig,
-        ActivityFunctionality = zipPackage,
-        ActivityConfiguration = activityConfig,
+        /// <summary>Same value as <see cref="activityHelp"/>; kept because under Mono ToString() of that value gives this name (ActivityPackageCreation's error shows it).</summary>
         ActivityDocumentation = activityHelp,
     }
 

@@ -23,13 +23,13 @@ namespace MIVONEX.Common.Utilities.Activities
             string filenameSuffix = "";
             string baseName = "_Base";
 
-            if (packageType == DtoPackageType.ActivityConfiguration)
+            if (packageType == DtoPackageType.activityConfig)
             {
                 packageSuffix = "configuration";
                 filenameSuffix = "_cfg";
                 baseName = "_Config";
             }
-            else if (packageType == DtoPackageType.ActivityDocumentation)
+            else if (packageType == DtoPackageType.activityHelp)
             {
                 packageSuffix = "documentation";
                 filenameSuffix = "_docu";
