@@ -866,7 +866,7 @@ namespace MIVONEX.RT.API
             {
                 if (_expressionExecution.EvaluateExpression(rootDocument, route.RouteCondition))
                 {
-                    if (multipleMatchingRoutesBehavior == DtoMultipleMatchingRoutesBehavior.FirstMatch)
+                    if (multipleMatchingRoutesBehavior == DtoMultipleMatchingRoutesBehavior.PickFirstMatching)
                     {
                         routingResult.DestinationActivityInstanceID = route.DestinationActivityID;
                         routingResult.Expression = route.RouteCondition;

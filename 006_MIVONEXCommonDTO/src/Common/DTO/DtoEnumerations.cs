@@ -269,8 +269,7 @@ namespace MIVONEX.Common.DTO
         [System.Xml.Serialization.XmlEnum(Name = "0")]
         FailIfMultiMatch,
         [System.Xml.Serialization.XmlEnum(Name = "1")]
-        PickFirstMatching,
-        FirstMatch = PickFirstMatching
+        PickFirstMatching
     }
 
     public enum DtoTimerMode
