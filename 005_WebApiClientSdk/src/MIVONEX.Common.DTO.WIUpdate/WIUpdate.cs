@@ -1,5 +1,0 @@
-// VantageApiClient imports MIVONEX.Common.DTO.WIUpdate but uses nothing from it; declaring the namespace
-// here lets that using bind (an empty namespace is not carried in an assembly's metadata, so 006 cannot hold it).
-namespace MIVONEX.Common.DTO.WIUpdate
-{
-}
