@@ -48,19 +48,21 @@ namespace Torlatix.Vantage.Connectors.UiPath.Activities
 
         protected override IAsyncResult BeginExecute(AsyncCodeActivityContext context, AsyncCallback callback, object state)
         {
-            BeginExecute(context);
-            _settings = GetVantageSettings(context);
-            Validator.Default.ValidateParam(_settings.ServerUrl, "ServerUrl");
-            Validator.Default.ValidateParam(_settings.UserName, "UserName");
-            Validator.Default.ValidateParam(_settings.Password, "Password");
-            Action executeDelegate = new Action(Execute);
+            // the activity is shared by all the runs of the workflow: each run keeps its state in a copy of its own
+            var run = (AsyncBaseWorkItemActivity)MemberwiseClone();
+            run.BeginExecute(context);
+            run._settings = GetVantageSettings(context);
+            Validator.Default.ValidateParam(run._settings.ServerUrl, "ServerUrl");
+            Validator.Default.ValidateParam(run._settings.UserName, "UserName");
+            Validator.Default.ValidateParam(run._settings.Password, "Password");
+            Action executeDelegate = new Action(run.Execute);
             context.UserState = executeDelegate;
             return executeDelegate.BeginInvoke(callback, state);
         }
 
         protected override void EndExecute(AsyncCodeActivityContext context, IAsyncResult result)
         {
-            EndExecute(context);            
+            ((AsyncBaseWorkItemActivity)((Action)context.UserState).Target).EndExecute(context);
             var executeDelegate = context.UserState;
             ((Action)executeDelegate).EndInvoke(result);
         }

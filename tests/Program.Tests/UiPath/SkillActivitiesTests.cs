@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Threading.Tasks;
 using MIVONEX.Common.DTO;
 using MIVONEX.Common.DTO.EventDriven;
 using Newtonsoft.Json;
@@ -93,8 +94,9 @@ namespace Program.Tests.UiPath
         public void GetSkillStatusTellsWhereTheWorkItemIsAndItsNotifications()
         {
             var id = Activate();
+            var activity = new VantageMessagingService();
 
-            var info = (WorkItemNotificationInfo)Run(new VantageMessagingService(), Inputs(("WorkItemId", id)))["WorkItemInformation"];
+            var info = (WorkItemNotificationInfo)Run(activity, Inputs(("WorkItemId", id)))["WorkItemInformation"];
 
             Assert.Equal(id, info.WorkItemInfo.WorkItemID);
             Assert.Equal(2, info.WorkItemInfo.ProcessId);
@@ -107,6 +109,11 @@ namespace Program.Tests.UiPath
             Assert.Equal(NotificationStatus.Ready, notification.Status);
             Assert.Equal("Receive", notification.ActivityInfo.ActivityInstanceName);
             Assert.StartsWith("Stream of ", notification.Message);
+
+            // one activity of the workflow run for several work items at once (a parallel loop)
+            var ids = new[] { id, Activate(), Activate(), Activate() };
+            var runs = ids.Select(i => Task.Run(() => ((WorkItemNotificationInfo)Run(activity, Inputs(("WorkItemId", i)))["WorkItemInformation"]).WorkItemInfo.WorkItemID)).ToArray();
+            Assert.Equal(ids, runs.Select(r => r.Result));
         }
 
         [Fact]
