@@ -206,9 +206,10 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure
             ZipArchive archive,
             int level,
             int entryIndex,
-            PropertyIgnoreSerializerContractResolver jsonResolver)
+            PropertyIgnoreSerializerContractResolver jsonResolver,
+            string parentFolderName = "")
         {
-            var entryFolderName = level == 0 ? "" : $"{level}.{entryIndex}/";
+            var entryFolderName = level == 0 ? "" : $"{parentFolderName}{level}.{entryIndex}/";
 
             AddMetadata(document, archive, entryFolderName, jsonResolver);
             var documentWithFiles = document as SkillDocumentWithFiles;
@@ -243,7 +244,7 @@ namespace Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure
 
             foreach (var childDoc in document.ChildDocuments)
             {
-                AddFilesToZip(childDoc, archive, level, locEntryIndex, jsonResolver);
+                AddFilesToZip(childDoc, archive, level, locEntryIndex, jsonResolver, entryFolderName);
                 ++locEntryIndex;
             }
         }

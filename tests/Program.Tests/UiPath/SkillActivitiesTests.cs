@@ -16,6 +16,7 @@ using Newtonsoft.Json.Linq;
 using Program.Tests.Support;
 using Torlatix.Vantage.Connectors.Common.WebApiClientSdk;
 using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Enums;
+using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Infrastructure;
 using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Model;
 using Torlatix.Vantage.Connectors.Common.WebApiClientSdk.Model.WorkItemNotificationInfo;
 using Torlatix.Vantage.Connectors.UiPath.Activities;
@@ -71,6 +72,20 @@ namespace Program.Tests.UiPath
                 Assert.Null(root["ID"]);
                 Assert.Equal("Page", (string)JObject.Parse(new StreamReader(zip.GetEntry("1.0/metadata.json").Open()).ReadToEnd())["DocumentName"]);
                 Assert.Equal("page one", new StreamReader(zip.GetEntry("1.0/page.txt").Open()).ReadToEnd());
+            }
+
+            // a child document's children are zipped in its folder
+            var parent = new InputSkillDocument { DocumentName = "Batch" };
+            foreach (var name in new[] { "A", "B" })
+            {
+                var child = new InputSkillDocument { DocumentName = name };
+                child.ChildDocumentsCollection.Add(InputSkillDocument.CreateDocument(name + " page", "page.txt", new MemoryStream(Encoding.ASCII.GetBytes(name))));
+                parent.ChildDocumentsCollection.Add(child);
+            }
+            using (var zip = new ZipArchive(Archivator.Zip(parent)))
+            {
+                Assert.Equal(new[] { "metadata.json", "1.0/metadata.json", "1.0/2.0/metadata.json", "1.0/2.0/page.txt", "1.1/metadata.json", "1.1/2.0/metadata.json", "1.1/2.0/page.txt" },
+                    zip.Entries.Select(e => e.FullName));
             }
         }
 
