@@ -129,7 +129,9 @@ namespace MIVONEX.RT.API.Document
             }
             if (dtoPageLocation != null)
             {
-                mivonexPageLocation = createPageLocation(dtoPageLocation);
+                var page = mivonexPageLocation.owner;
+                mivonexPageLocation.internalRemovePageLocation();
+                page.AssignLocationToMedia(createPageLocation(dtoPageLocation));
                 return;
             }
             mivonexPageLocation.internalRemovePageLocation();

@@ -243,6 +243,11 @@ namespace Program.Tests.RtApi.Documents
             Assert.Equal(new[] { 20, 30 }, ((MIVONEXImageBasedLocation)doc.IndexFields[0].Location).AllCoordinates.Select(r => r.Top));
             Assert.Empty(doc.Tables[1].Rows);
             Assert.Empty(doc.CustomValues);
+
+            var page = doc.Pages[0];
+            page.AssignLocationToMedia(new MIVONEXImageBasedPageLocation(doc.Media[0].ID, 0));
+            page.GetMediaLocation(doc.Media[0].ID).UpdatePageLocation(new DtoTextBasedPageLocation { MediaID = doc.Media[0].ID, Anchor = "Total" });
+            Assert.Equal("Total", ((MIVONEXTextBasedPageLocation)page.GetMediaLocation(doc.Media[0].ID)).Anchor);
         }
 
         [Fact]
