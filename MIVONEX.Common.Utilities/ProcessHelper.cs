@@ -134,9 +134,9 @@ namespace MIVONEX.Common.Utilities
             string currentInstance = instanceName;
             do
             {
-                using (var counter = new PerformanceCounter(categoryName, counterName, currentInstance))
+                try
                 {
-                    try
+                    using (var counter = new PerformanceCounter(categoryName, counterName, currentInstance))
                     {
                         if (processID == (int)counter.NextValue())
                         {
@@ -151,10 +151,10 @@ namespace MIVONEX.Common.Utilities
                             continue;
                         }
                     }
-                    catch (SystemException ex) when (ex is InvalidOperationException || ex is UnauthorizedAccessException || ex is PlatformNotSupportedException || ex is Win32Exception)
-                    {
-                        return GetInstanceNameIfUsingPID(instanceName, processID, categoryName, counterName);
-                    }
+                }
+                catch (SystemException ex) when (ex is InvalidOperationException || ex is UnauthorizedAccessException || ex is PlatformNotSupportedException || ex is Win32Exception)
+                {
+                    return GetInstanceNameIfUsingPID(instanceName, processID, categoryName, counterName);
                 }
             }
             while (true);
@@ -163,9 +163,9 @@ namespace MIVONEX.Common.Utilities
         private static string GetInstanceNameIfUsingPID(string instanceName, int processID, string categoryName, string counterName)
         {
             // if could not find counter with sequence number, try the PID based version, in windows 7/2008 their instance_names seems to contain pid.
-            using (var pidCounter = new PerformanceCounter(categoryName, counterName, string.Format("{0}_{1}", instanceName, processID)))
+            try
             {
-                try
+                using (var pidCounter = new PerformanceCounter(categoryName, counterName, string.Format("{0}_{1}", instanceName, processID)))
                 {
                     if (processID == (int)pidCounter.NextValue())
                     {
@@ -176,10 +176,10 @@ namespace MIVONEX.Common.Utilities
                         return null;
                     }
                 }
-                catch (InvalidOperationException)
-                {
-                    return null;
-                }
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
             }
         }
 
